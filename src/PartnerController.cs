@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using PokeBros.MasterData;                                              // カードマスターディレクトリ
 
 /// <summary>
 /// Follows the player along x only and collects coins it touches.

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using PokeBros.Common;													// パス処理用NameSpace
-using PokeBros.MasterData;                                              // カードマスターディレクトリ
 
 /// <summary>
 /// Moves the player toward a touched point or by keyboard force, and dispatches arm attacks from an
@@ -72,6 +70,7 @@ public class PlayerController : MonoBehaviour
     void Start()
     {
 		vec = new Vector2(gameObject.transform.position.x, gameObject.transform.position.y);
+		handArmController = GetComponentInChildren<HandArmController>();
     }
 
 	// Update is called once per frame
