@@ -531,7 +531,7 @@ public partial class GameManager : MonoBehaviour
 				}
 				else if (UIButton.current.name == "Btn_PopupMenuType_3_CloudRestore")
 				{
-					Popups(true, PopupMenu.CommonYesNoMenu, PopupArgType.TimeScaleNoneStop, LocalizationManager.Get("POPUP_CLOUD_LOAD_CONFIRM_MSG"), PopupCommonTypeArg.Default);
+					Popups(true, PopupMenu.CommonYesNoMenu, PopupArgType.TimeScaleNoneStop, LocalizationManager.Get("POPUP_CLOUD_LOAD_CONFIRM_MSG"), PopupCommonTypeArg.CloudRestore);
 				}
 				else if (UIButton.current.name == "Btn_PopupMenuType_3_UserTag")
 				{

@@ -76,9 +76,9 @@ public partial class GameManager : MonoBehaviour {
 			PickUpHeartGen();
 		}
 
-		// playDurationTime is the difference of GetUnixTime values and is compared to 30 * 1000;
-		// the event fires while rewardObjGenCnt stays below 1.
-		if(rewardObjGenCnt < 1 && playDurationTime > 30 * 1000)
+		// playDurationTime is the difference of GetUnixTime values, in seconds; the event fires
+		// after 30 seconds while rewardObjGenCnt stays below 1.
+		if(rewardObjGenCnt < 1 && playDurationTime > 30)
 		{
 			rewardEvent();
 		}
@@ -310,9 +310,8 @@ public partial class GameManager : MonoBehaviour {
 					string s = String.Empty;
 					if( i == 0)
 					{
-						// Shows whole seconds remaining on the cooldown counter, truncated toward
-						// zero.
-						int nowSec = (int)(skillCoolDownTimeLimit[i] - skillCoolDownTime[i]);
+						// Shows whole seconds of the running skill remaining, truncated toward zero.
+						int nowSec = (int)(skillFeverTimeLimit[i] - skillFeverTime[i]);
 						s = String.Format(LocalizationManager.Get("STATUS_MES_EXEC_SKILL_1"), "10", nowSec.ToString() );
 					}
 					else if( i == 1)
@@ -745,7 +744,7 @@ public partial class GameManager : MonoBehaviour {
 				tapItemLv[0] += 10;
                 ItemsDataSet(1, 0, tapItemLv[0]);
 				BigInteger tmpPlusTapPoint = MyMathCoefficient((int)tapItemLvCoefficient, tapItemLv[0], 1);
-				plusTapPoint = tmpPlusTapPoint;
+				plusTapPoint = tmpPlusTapPoint + 1;
 			}
 			// 取得済みへ
 			SaveData.Instance.jsonUtility_DAILY_MISSION_STATUS[itemNum - 1] = 2;

@@ -358,9 +358,8 @@ public partial class GameManager : MonoBehaviour {
             }
             BigInteger d0 = MyMathCoefficient(pickupItemLvCoefficient[itemNum], pickupItemLv[itemNum], 1);
             achieveResult = d0;
-            // The pickup "next" value uses LVtmp + 1, unlike the other types, which use the stored
-            // level + 1. After a committed purchase these differ by addVal.
-            BigInteger ap = MyMathCoefficient(pickupItemLvCoefficient[itemNum], LVtmp + 1, 1);
+            // The pickup "next" value uses the stored level + 1, like the other types.
+            BigInteger ap = MyMathCoefficient(pickupItemLvCoefficient[itemNum], pickupItemLv[itemNum] + 1, 1);
             achieveResultMax =ap;
             pickItemPlusPoint = achieveNow;
 

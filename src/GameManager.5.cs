@@ -308,7 +308,7 @@ public partial class GameManager : MonoBehaviour {
             return;
         }
         initDataLoadFlg = true;
-        if (tutorialSelectPageNum <= 12) {
+        if (tutorialSelectPageNum < 12) {
             return;
         }
         // A missing pref falls back to the current in-memory value, so loading without saved data
@@ -356,19 +356,19 @@ public partial class GameManager : MonoBehaviour {
         if (getSaveTimeStamp(Constant.PREF_NAME_PROGRESS_TIME) != 0) {
             now = TimeUtil.GetUnixTime (DateTime.Now);
             BigInteger nowTimeMinus = new BigInteger((now - getSaveTimeStamp(Constant.PREF_NAME_PROGRESS_TIME)).ToString(), 10);
-            // nowTimeMinus is in whole seconds, yet the check and the credit divide it by 1000. A
-            // negative gap (clock set back) also fills the meter to its limit.
-            if (skillChargeCoolDownTimeLimit < float.Parse (nowTimeMinus.ToString ()) / 1000 || float.Parse (nowTimeMinus.ToString ()) < 0) {
+            // nowTimeMinus is in whole seconds, like the cooldowns. A negative gap (clock set back)
+            // also fills the meter to its limit.
+            if (skillChargeCoolDownTimeLimit < float.Parse (nowTimeMinus.ToString ()) || float.Parse (nowTimeMinus.ToString ()) < 0) {
                 skillChargeCoolDownTime = skillChargeCoolDownTimeLimit;
             } else {
-                skillChargeCoolDownTime = skillChargeCoolDownTime + float.Parse (nowTimeMinus.ToString ()) / 1000;
+                skillChargeCoolDownTime = skillChargeCoolDownTime + float.Parse (nowTimeMinus.ToString ());
             }
             for (int cnt = 0; cnt < 3; ++cnt) {
                 if (skillStatus[cnt] == 0) {
-                    if (skillCoolDownTimeLimit [cnt] < float.Parse (nowTimeMinus.ToString ()) / 1000 || float.Parse (nowTimeMinus.ToString ()) < 0) {
+                    if (skillCoolDownTimeLimit [cnt] < float.Parse (nowTimeMinus.ToString ()) || float.Parse (nowTimeMinus.ToString ()) < 0) {
                         skillCoolDownTime [cnt] = skillCoolDownTimeLimit [cnt];
                     } else {
-                        skillCoolDownTime [cnt] += float.Parse (nowTimeMinus.ToString ()) / 1000;
+                        skillCoolDownTime [cnt] += float.Parse (nowTimeMinus.ToString ());
                     }
                 }
             }
@@ -506,7 +506,7 @@ public partial class GameManager : MonoBehaviour {
         int segs = lSystemGenObj.GetComponent<LSystemsGen> ().numberSegmentsAdd;
         if (segs < 5) {
             rank = 0;
-        } else if (segs >= 5 && segs <= 10) {
+        } else if (segs >= 5 && segs < 10) {
             rank = 1;
         } else if (segs >= 10 && segs < 15) {
             rank = 2;
