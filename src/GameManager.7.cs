@@ -103,7 +103,6 @@ public partial class GameManager : MonoBehaviour {
 		if (selectedMenu == "2_Play") {
 			InitDataGen ();
 			tutorialSelectPageNum = PlayerPrefs.GetInt (Constant.PREF_NAME_TUTORIAL_PAGE_NUM, 0);
-			tutorialLimitBtnName = TutorialLimitBtnName (tutorialSelectPageNum);
 			starttime = TimeUtil.GetUnixTime (DateTime.Now);
 			now = starttime;
 			initDataLoad ();

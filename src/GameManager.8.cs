@@ -46,6 +46,7 @@ public partial class GameManager : MonoBehaviour {
 		if (active) {
 			popupMode = POPUP_MODE_TUTORIAL;
 			Time.timeScale = 0f;
+			tutorialLimitBtnName = TutorialLimitBtnName (tutorialSelectPageNum);
 			popup.Find ("Label_Body").GetComponent<UILabel> ().text = LocalizationManager.Get ("TUTORIAL_PAGE_" + tutorialSelectPageNum);
 		} else {
 			popupMode = 0;
@@ -61,7 +62,6 @@ public partial class GameManager : MonoBehaviour {
 		}
 		PlayerPrefs.SetInt (Constant.PREF_NAME_TUTORIAL_PAGE_NUM, tutorialSelectPageNum);
 		PlayerPrefs.Save ();
-		tutorialLimitBtnName = TutorialLimitBtnName (tutorialSelectPageNum);
 		if (tutorialSelectPageNum < 12) {
 			TutorialPopup (true, 0);
 		} else {

@@ -28,6 +28,7 @@ public static class Host
 		EngineLoop.SceneNames = Scenes.Names;
 		EngineLoop.SceneBuilder = Scenes.Build;
 		EngineLoop.LoadScene(scene);
+		EngineLoop.RunFrame(FrameTime);
 	}
 
 	static void EnsureSaveServer()
