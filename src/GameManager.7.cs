@@ -105,14 +105,15 @@ public partial class GameManager : MonoBehaviour {
 			tutorialSelectPageNum = PlayerPrefs.GetInt (Constant.PREF_NAME_TUTORIAL_PAGE_NUM, 0);
 			starttime = TimeUtil.GetUnixTime (DateTime.Now);
 			now = starttime;
-			initDataLoad ();
-			BugFixUpdateParamV2 ();
+			// 復帰ポイントのポップアップが動画の読み込みを見るので先に広告をリクエストする
 			if (!adsRequested) {
 				adsRequested = true;
 				GameSceneSingleton.Instance.RequestBanner ();
 				GameSceneSingleton.Instance.RequestAdmobInit ();
 			}
 			GameSceneSingleton.Instance.setVideoSdkCallbackListener (this);
+			initDataLoad ();
+			BugFixUpdateParamV2 ();
 			EcoMode ();
 			UiHeartPointUpdate ();
 			UiDiaPointUpdate ();
@@ -131,6 +132,8 @@ public partial class GameManager : MonoBehaviour {
 	}
 
 	void Update () {
+		// VR 中の戻るキーは VR を終えるだけ (playingUpdate)
+		bool vrFlg = googleVRObj && googleVRObj.activeSelf;
 		if (selectedMenu == "2_Play") {
 			playingUpdate ();
 		}
@@ -141,7 +144,7 @@ public partial class GameManager : MonoBehaviour {
 		if (Input.GetMouseButtonDown (0) && UICamera.lastHit.collider == null && onClickingTime <= 0f && popupMode == 0 && selectedMenu == "2_Play") {
 			screenTouchPoint (false);
 		}
-		if (Input.GetKeyDown (KeyCode.Escape) && popupMode == 0) {
+		if (Input.GetKeyDown (KeyCode.Escape) && popupMode == 0 && !vrFlg) {
 			Popups (true, PopupMenu.CommonYesNoMenu, PopupArgType.TimeScaleStop, LocalizationManager.Get ("POPUP_QUIT_CONFIRM_MSG"), PopupCommonTypeArg.AndroidQuit);
 		}
 	}
