@@ -63,12 +63,16 @@ public static class Scenes
 		return go;
 	}
 
+	// NGUI draws with its own camera: its colliders stay out of the 3D camera's rays.
+	static void UiRootApart() { GameObject.Find("UI Root").transform.position = new Vector3(10000, 0, 0); }
+
 	static void Title()
 	{
 		Manager("1_Top");
 		gm.camEvent3D = Camera("EventCamera", new Vector3(0, 5, -40), true);
 		gm.cam3D = Camera("Main Camera", new Vector3(0, 0, -28), false);
 		gm.popupMenu = Obj("UI Root/PopupMenu");
+		UiRootApart();
 		Button(gm.popupMenu, "1_Top/Btn_Start");
 	}
 
@@ -113,6 +117,7 @@ public static class Scenes
 
 		// the UI
 		var ui = gm.popupMenu = Obj("UI Root/PopupMenu");
+		UiRootApart();
 		var play = Obj("2_Play", ui);
 		Obj("Meters/Btn_MissionBoard/BadgeObj", play, null, false);
 		Button(play, "Meters/Btn_MissionBoard");
@@ -236,7 +241,7 @@ public static class Scenes
 		for (int i = 1; i <= 2; i++)
 		{
 			var coin = Obj("Coin_" + i, null, "RetrieveItem");
-			coin.transform.position = new Vector3(-3 + i * 1.5f, 0, 0);
+			coin.transform.position = i == 1 ? new Vector3(-1, 0, 0) : new Vector3(3, 3, 0);
 			Add<Collider2D>(coin);
 		}
 		var enemy = Obj("Enemy", null, "Enemy");

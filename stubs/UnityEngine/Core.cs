@@ -329,6 +329,18 @@ namespace UnityEngine
 			var active = Active().ToList();
 			foreach (var rb in active.Select(g => g.GetComponent<Rigidbody2D>()).Where(r => r != null).ToList())
 				rb.Step(Time.deltaTime);
+			// a sprite that leaves the main camera's view gets OnBecameInvisible, as a renderer does
+			var cam = Camera.main;
+			if (cam && cam.orthographic)
+			{
+				var view = new Bounds(cam.transform.position, new Vector3(cam.orthographicSize * 2f * Screen.width / Screen.height, cam.orthographicSize * 2f, 1e6f));
+				foreach (var sr in active.Select(g => g.GetComponent<SpriteRenderer>()).Where(r => r != null).ToList())
+				{
+					bool visible = sr.bounds.Intersects(view);
+					if (sr.wasVisible && !visible) sr.gameObject.SendMessage("OnBecameInvisible");
+					sr.wasVisible = visible;
+				}
+			}
 			var cols = active.SelectMany(g => g.GetComponents<Collider2D>()).Where(c => c.enabled).ToList();
 			for (int i = 0; i < cols.Count; i++)
 				for (int j = i + 1; j < cols.Count; j++)

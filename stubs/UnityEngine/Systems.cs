@@ -331,6 +331,7 @@ namespace UnityEngine
 	public class SpriteRenderer : Behaviour
 	{
 		public Vector2 size = Vector2.one;
+		internal bool wasVisible = true;
 		public Bounds bounds => new Bounds(transform.position, Collider.Abs(Vector3.Scale(size, transform.lossyScale)));
 	}
 
