@@ -174,6 +174,8 @@ public class ComponentJobTests
 			Assert.Contains("[Audio] play se_ricochets1", p.Printed);
 			player.transform.position = GameObject.Find("Enemy").transform.position;
 			player.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+			// the background and the camera still read the dead player, as in Unity
+			p.AllowExceptions = true;
 			string printed = p.Run("wait 0.1");
 			Assert.Contains("[Audio] play se_spirit_damage", printed);
 			Assert.Null(GameObject.Find("Player"));

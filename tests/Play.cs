@@ -39,14 +39,19 @@ public sealed class Play : IDisposable
 
 	public static void SetStatic(Type t, string name, object value) => t.GetField(name, Any).SetValue(null, value);
 
-	public Play Start(string scene = "MainBonsai") { Host.Start(scene); return this; }
+	/// <summary>Scripts may fail (Unity logs it and goes on) only where a test allows it.</summary>
+	public bool AllowExceptions;
+
+	public Play Start(string scene = "MainBonsai") { Host.Start(scene); Assert.DoesNotContain("[Exception]", Printed); return this; }
 
 	/// <summary>Runs host commands; returns what was printed meanwhile.</summary>
 	public string Run(params string[] commands)
 	{
 		int from = output.GetStringBuilder().Length;
 		foreach (var c in commands) Host.Command(c);
-		return output.ToString().Substring(from);
+		string printed = output.ToString().Substring(from);
+		if (!AllowExceptions) Assert.DoesNotContain("[Exception]", printed);
+		return printed;
 	}
 
 	public GameManager Gm => GameObject.FindGameObjectWithTag("GameManager").GetComponent<GameManager>();

@@ -368,6 +368,12 @@ namespace UnityEngine
 		{
 			if (co.done) return;
 			if (!co.owner || !co.owner.gameObject.activeInHierarchy) { co.done = true; coroutines.Remove(co); return; }
+			try { Resume(co); }
+			catch (Exception ex) { co.done = true; coroutines.Remove(co); Debug.Log("[Exception] " + ex.GetType().Name + ": " + ex.Message + "\n" + ex.StackTrace); }
+		}
+
+		static void Resume(Coroutine co)
+		{
 			switch (co.waitFor)
 			{
 				case float until when until > Time.time: return;
@@ -407,8 +413,9 @@ namespace UnityEngine
 				if (ps.Length < args.Length) continue;
 				var full = new object[ps.Length];
 				for (int i = 0; i < ps.Length; i++) full[i] = i < args.Length ? args[i] : ps[i].HasDefaultValue ? ps[i].DefaultValue : null;
+				// as in Unity, an exception in a script is logged and the frame goes on
 				try { var r = m.Invoke(target, full); if (r is IEnumerator e && target is MonoBehaviour mb) mb.StartCoroutine(e); }
-				catch (TargetInvocationException ex) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(ex.InnerException).Throw(); }
+				catch (TargetInvocationException ex) { Debug.Log("[Exception] " + ex.InnerException.GetType().Name + ": " + ex.InnerException.Message + "\n" + ex.InnerException.StackTrace); }
 				return;
 			}
 		}
