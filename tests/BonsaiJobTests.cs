@@ -294,6 +294,16 @@ public class BonsaiJobTests
 			var grown = GameObject.FindGameObjectWithTag("Bonsai").GetComponent<LSystemsB>();
 			Assert.Equal(4 * 2 * bonsai.read.nbSides, grown.GetComponent<MeshFilter>().mesh.vertices.Length);
 			Assert.Equal(1f, grown.read.leafGrowthBarometer[0]);
+			// full leaves get a pruning mark; pruning empties them, the leaf-growth skill fills them
+			p.Run("wait 1.1");
+			Assert.NotNull(GameObject.Find("SenteiMark_0"));
+			p.Run("tap 360 640");
+			Assert.Equal(0f, grown.read.leafGrowthBarometer[0]);
+			Assert.Null(GameObject.Find("SenteiMark_0"));
+			p.Get<int[]>("tapItemLv")[0] = Constant.SKILL_LEAF_GROWTH_RELEASE_LV;
+			p.Get<int[]>("skillStatus")[2] = 1;
+			p.Run("click Btn_Skill_2");
+			Assert.Equal(1f, grown.read.leafGrowthBarometer[0]);
 		}
 	}
 
