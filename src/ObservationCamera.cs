@@ -7,7 +7,7 @@ public class ObservationCamera : MonoBehaviour
 {
 	public float cameraMaxZoomOut = -28.0F;
 	public bool isAutoRotate = false;
-	public float autoRotateSpeed = 10.0F;
+	const float AUTO_ROTATE_SPEED = 10.0F;
 
 	public void ZoomOutEvent(float time, string easeType)
 	{
@@ -18,7 +18,7 @@ public class ObservationCamera : MonoBehaviour
 	{
 		if (isAutoRotate && transform.parent)
 		{
-			transform.parent.Rotate(new Vector3(0, autoRotateSpeed * Time.deltaTime, 0));
+			transform.parent.Rotate(new Vector3(0, AUTO_ROTATE_SPEED * Time.deltaTime, 0));
 		}
 	}
 }

@@ -179,7 +179,6 @@ namespace UnityEngine
 			foreach (var c in components.OfType<MonoBehaviour>().ToList())
 				EngineLoop.Call(c, methodName, value);
 		}
-		public bool CompareTag(string t) { return tag == t; }
 
 		public static GameObject Find(string name) { return EngineLoop.Active().FirstOrDefault(g => g.name == name); }
 		public static GameObject FindGameObjectWithTag(string tag) { return EngineLoop.Active().FirstOrDefault(g => g.tag == tag); }
@@ -219,7 +218,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
 	}
 
 	public static class Time

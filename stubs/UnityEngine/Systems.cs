@@ -92,7 +92,6 @@ namespace UnityEngine
 		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
 		public Material(Material source) { if (source != null) foreach (var kv in source.colors) colors[kv.Key] = kv.Value; }
 		public void SetColor(string propertyName, Color color) { colors[propertyName] = color; }
-		public Color GetColor(string propertyName) => colors.TryGetValue(propertyName, out var c) ? c : Color.black;
 	}
 
 	public static class RenderSettings
@@ -242,8 +241,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider { get; set; }
-		public Vector3 point { get; set; }
-		public float distance { get; set; }
 	}
 
 	/// <summary>A box collider around the object's position (size times its scale).</summary>
@@ -275,7 +272,7 @@ namespace UnityEngine
 					tmin = Math.Max(tmin, Math.Min(t1, t2)); tmax = Math.Min(tmax, Math.Max(t1, t2));
 					miss = tmin > tmax;
 				}
-				if (!miss && tmin < best) { best = tmin; hitInfo = new RaycastHit { collider = c, distance = tmin, point = ray.origin + ray.direction * tmin }; }
+				if (!miss && tmin < best) { best = tmin; hitInfo = new RaycastHit { collider = c }; }
 			}
 			return hitInfo.collider != null;
 		}
