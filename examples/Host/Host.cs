@@ -41,7 +41,7 @@ public static class Host
 	/// <summary>The app leaves as a phone's does: OnApplicationPause(true), then PlayerPrefs are saved.</summary>
 	public static void Leave()
 	{
-		foreach (var go in EngineLoop.AllObjects()) go.SendMessage("OnApplicationPause", true);
+		foreach (var go in EngineLoop.AllObjects().Where(g => g.activeInHierarchy)) go.SendMessage("OnApplicationPause", true);
 		PlayerPrefs.Save();
 	}
 

@@ -367,7 +367,12 @@ namespace UnityEngine
 			if (co.done) return;
 			if (!co.owner || !co.owner.gameObject.activeInHierarchy) { co.done = true; coroutines.Remove(co); return; }
 			try { Resume(co); }
-			catch (Exception ex) { co.done = true; coroutines.Remove(co); Debug.Log("[Exception] " + ex.GetType().Name + ": " + ex.Message + "\n" + ex.StackTrace); }
+			catch (Exception ex) { co.done = true; coroutines.Remove(co); LogException(ex); }
+		}
+
+		static void LogException(Exception ex)
+		{
+			Debug.Log("[Exception] " + ex.GetType().Name + ": " + ex.Message + " " + (ex.StackTrace ?? "").Split('\n')[0].Trim());
 		}
 
 		static void Resume(Coroutine co)
@@ -413,7 +418,7 @@ namespace UnityEngine
 				for (int i = 0; i < ps.Length; i++) full[i] = i < args.Length ? args[i] : ps[i].HasDefaultValue ? ps[i].DefaultValue : null;
 				// as in Unity, an exception in a script is logged and the frame goes on
 				try { var r = m.Invoke(target, full); if (r is IEnumerator e && target is MonoBehaviour mb) mb.StartCoroutine(e); }
-				catch (TargetInvocationException ex) { Debug.Log("[Exception] " + ex.InnerException.GetType().Name + ": " + ex.InnerException.Message + "\n" + ex.InnerException.StackTrace); }
+				catch (TargetInvocationException ex) { LogException(ex.InnerException); }
 				return;
 			}
 		}
