@@ -127,19 +127,19 @@ namespace UnityEngine
 		internal static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
 		static string Root => Path.Combine(AppContext.BaseDirectory, "Resources");
 
-		public static Object Load(string path) => Load<Object>(path) is TextAsset t ? t : Load<GameObject>(path);
+		public static Object Load(string path) => File.Exists(Path.Combine(Root, path + ".txt")) ? Load<TextAsset>(path) : Load<GameObject>(path);
 		public static T Load<T>(string path) where T : Object
 		{
 			string key = typeof(T).Name + ":" + path;
 			if (cache.TryGetValue(key, out var hit)) return hit as T;
 			string last = path.Split('/').Last();
 			Object result;
-			if (typeof(T) == typeof(TextAsset) || (typeof(T) == typeof(Object) && File.Exists(Path.Combine(Root, path + ".txt"))))
+			if (typeof(T) == typeof(TextAsset))
 			{
 				string file = Path.Combine(Root, path + ".txt");
 				result = File.Exists(file) ? new TextAsset { name = last, text = File.ReadAllText(file) } : null;
 			}
-			else if (typeof(T) == typeof(GameObject) || typeof(T) == typeof(Object))
+			else if (typeof(T) == typeof(GameObject))
 			{
 				string file = Path.Combine(Root, path + ".prefab");
 				EngineLoop.loadingAsset = true;
