@@ -232,7 +232,7 @@ public partial class GameManager : MonoBehaviour {
 		}
 	}
 
-	void UiItemScrollViewUpdate (int tabIndex, bool rebuildFlg, bool resetPositionFlg, int addModeType = 0, int type = 0) {
+	void UiItemScrollViewUpdate (int tabIndex, bool resetPositionFlg, bool repositionFlg, int addModeType = 0, int type = 0) {
 		if (tabIndex < 0 || tabIndex >= ScrollViewTypeObjs.Length || !ScrollViewTypeObjs[tabIndex]) {
 			return;
 		}
@@ -240,14 +240,11 @@ public partial class GameManager : MonoBehaviour {
 		int itemCount = itemType == 1 ? tapItemLv.Length : itemType == 2 ? autoItemLv.Length : itemType == 3 ? pickupItemLv.Length : collectionItemLv.Length;
 		GameObject grid = ScrollViewTypeObjs[tabIndex].transform.Find ("UIGrid").gameObject;
 		GameObject rowPrefab = (GameObject)Resources.Load ("Prefabs/UI/Item");
+		bool addFlg = false;
 		for (int i = 0; i < itemCount; i++) {
 			Transform row = grid.transform.Find ("Item_" + i);
-			if (row && rebuildFlg) {
-				row.name = "Item_Old";
-				Destroy (row.gameObject);
-				row = null;
-			}
 			if (!row) {
+				addFlg = true;
 				row = NGUITools.AddChild (grid, rowPrefab).transform;
 				row.name = "Item_" + i;
 				UiItemButtonEventAdd (row.Find ("UnLockMenu").gameObject);
@@ -255,7 +252,9 @@ public partial class GameManager : MonoBehaviour {
 			}
 			UiItemUpdate (row.gameObject, itemType, i, addModeType, type, false);
 		}
-		grid.GetComponent<UIGrid> ().Reposition ();
+		if (addFlg || repositionFlg) {
+			grid.GetComponent<UIGrid> ().Reposition ();
+		}
 		if (resetPositionFlg) {
 			ScrollViewTypeObjs[tabIndex].GetComponent<UIScrollView> ().ResetPosition ();
 		}
