@@ -154,7 +154,7 @@ public partial class GameManager : MonoBehaviour {
 		if (!string.IsNullOrEmpty (www.error)) {
 			Debug.Log ("SaveDataPost: " + www.error);
 			if (type == 0) {
-				Popups (true, PopupMenu.CommonConfirmMenu, PopupArgType.TimeScaleNoneStop, string.Format (LocalizationManager.Get ("POPUP_CLOUD_ERROR_MSG"), www.error), PopupCommonTypeArg.Default);
+				CloudErrorPopup (www.error);
 			}
 		} else if (type == 0) {
 			Popups (true, PopupMenu.CommonConfirmMenu, PopupArgType.TimeScaleNoneStop, LocalizationManager.Get ("POPUP_CLOUD_SAVE_MSG"), PopupCommonTypeArg.Default);
@@ -165,7 +165,7 @@ public partial class GameManager : MonoBehaviour {
 		WWW www = new WWW (url);
 		yield return www;
 		if (!string.IsNullOrEmpty (www.error)) {
-			Popups (true, PopupMenu.CommonConfirmMenu, PopupArgType.TimeScaleNoneStop, string.Format (LocalizationManager.Get ("POPUP_CLOUD_ERROR_MSG"), www.error), PopupCommonTypeArg.Default);
+			CloudErrorPopup (www.error);
 		} else {
 			SaveData.Instance.ServerSaveLoad (www.text);
 		}
@@ -175,7 +175,12 @@ public partial class GameManager : MonoBehaviour {
 		WWW www = new WWW (url, Encoding.UTF8.GetBytes (json), new Dictionary<string, string> { { "Content-Type", "application/json" } });
 		yield return www;
 		if (!string.IsNullOrEmpty (www.error)) {
-			Popups (true, PopupMenu.CommonConfirmMenu, PopupArgType.TimeScaleNoneStop, string.Format (LocalizationManager.Get ("POPUP_CLOUD_ERROR_MSG"), www.error), PopupCommonTypeArg.Default);
+			CloudErrorPopup (www.error);
 		}
+	}
+
+	// サーバーのエラー応答と未接続は共通確認ダイアログで伝える
+	void CloudErrorPopup (string error) {
+		Popups (true, PopupMenu.CommonConfirmMenu, PopupArgType.TimeScaleNoneStop, string.Format (LocalizationManager.Get ("POPUP_CLOUD_ERROR_MSG"), error), PopupCommonTypeArg.Default);
 	}
 }
