@@ -41,9 +41,9 @@ public static class Constant
 	// 成長ポイント1つあたりの秒数
 	public const int TIME_TO_GROWTH_POINT_UNIT = 3600;
 
-	// IntUnitization: 1000 ごとの単位 (1234567 は "1.234 K")
+	// IntUnitization: 1000 ごとの単位 (1234567 は "1.234 M")
 	public static readonly string[] INT_SUFFIX_STR = {
-		"", "", "K", "M", "B", "T", "aa", "ab", "ac", "ad", "ae", "af", "ag", "ah", "ai",
+		"", "K", "M", "B", "T", "aa", "ab", "ac", "ad", "ae", "af", "ag", "ah", "ai",
 		"aj", "ak", "al", "am", "an", "ao", "ap", "aq", "ar", "as", "at", "au", "av", "aw"
 	};
 

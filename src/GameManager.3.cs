@@ -180,6 +180,7 @@ public partial class GameManager : MonoBehaviour {
 				else
 				{
 					skillFeverTime[i] += Time.deltaTime;
+					UiSkillStatusUpdate();
 				}
 			}
 		}

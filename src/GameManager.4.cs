@@ -637,8 +637,8 @@ public partial class GameManager : MonoBehaviour {
             }
 
             GameObject ballon = NGUITools.AddChild(StatusUIParentObj, ballonPre);
-            // The queue counter keeps each balloon name unique even when several share a type.
-            ballon.name = "BtnStatusBalloon_Id_" + type + "_Queue_" + statusBalloonCnt;
+            // Named by type alone, so mode 1 finds the earlier balloon of this type.
+            ballon.name = "BtnStatusBalloon_Id_" + type;
             ballon.transform.Find("Label").gameObject.GetComponent<UILabel>().text = newMes;
             // Balloons stack downward 32 units apart starting at y 1114. For example, the fourth
             // one (count 3) sits at y 1018.

@@ -344,6 +344,7 @@ public partial class GameManager : MonoBehaviour {
                 } else if(cntItemCategory == (int)Constant.ITEM_CATEGORY.PICKUP){
                     for(int i = 0; i < pickupItemLv.Length; ++i){
                         pickupItemLv[i] = ItemsDataLoad (cntItemCategory, i);
+                        if (pickupItemLv[i] > 0) { animalCnt++; }
                     }
                 } else if(cntItemCategory == (int)Constant.ITEM_CATEGORY.COLLECTION){
                     for(int i = 0; i < collectionItemLv.Length; ++i){
@@ -427,6 +428,9 @@ public partial class GameManager : MonoBehaviour {
                 SaveData.Instance.jsonUtility_DAILY_MISSION_STATUS [cnt] = 0;
             }
             SaveData.Instance.jsonUtility_DAILY_LOGIN_BONUS = 1;
+            SaveData.Instance.jsonUtility_DAILY_TAP_COUNT = 0;
+            SaveData.Instance.jsonUtility_DAILY_SKILL_USE_COUNT = 0;
+            SaveData.Instance.jsonUtility_DAILY_PLAY_TIME = "0";
         }
         if(type==0){
             CloudSave (1);
@@ -601,7 +605,7 @@ public partial class GameManager : MonoBehaviour {
     /// <summary>
     /// Shortens a number by thousands and takes its suffix from INT_SUFFIX_STR. For example,
     /// 1234567 gives unitCount 2, y becomes 1000, and x/y gives 1234, shown as "1.234" plus suffix
-    /// [2]. So the value keeps three extra digits and uses '.' as the grouping mark.
+    /// [2], "M": 1.234 million. The ',' of the grouping becomes the decimal point '.'.
     /// </summary>
     string IntUnitization(string orgBitInt = "0"){
         BigInteger x = new BigInteger(orgBitInt, 10);

@@ -59,12 +59,12 @@ public partial class GameManager : MonoBehaviour {
 
 
 	/// <summary>
-	/// Reverse of SaveDataToPlayerPrefs. Missing numeric keys read as 0 and missing time strings as
-	/// "0". The two point strings use GetString's default.
+	/// Reverse of SaveDataToPlayerPrefs. Missing numeric keys read as 0 and missing time and point
+	/// strings as "0".
 	/// </summary>
 	public void PlayerPrefsToSaveData(){
-		SaveData.Instance.jsonUtility_PREF_NAME_HEART_POINT = PlayerPrefs.GetString (Constant.PREF_NAME_HEART_POINT);
-		SaveData.Instance.jsonUtility_PREF_NAME_DIA_POINT = PlayerPrefs.GetString (Constant.PREF_NAME_DIA_POINT);
+		SaveData.Instance.jsonUtility_PREF_NAME_HEART_POINT = PlayerPrefs.GetString (Constant.PREF_NAME_HEART_POINT, "0");
+		SaveData.Instance.jsonUtility_PREF_NAME_DIA_POINT = PlayerPrefs.GetString (Constant.PREF_NAME_DIA_POINT, "0");
 		SaveData.Instance.jsonUtility_PREF_NAME_GROWTH_POINT = PlayerPrefs.GetInt (Constant.PREF_NAME_GROWTH_POINT, 0);
 		SaveData.Instance.jsonUtility_PREF_NAME_GROWTH_NUMBER_SEGMENT_ADD = PlayerPrefs.GetInt (Constant.PREF_NAME_GROWTH_NUMBER_SEGMENT_ADD, 0);
 		SaveData.Instance.jsonUtility_PREF_NAME_PLAY_START_TIME = PlayerPrefs.GetString (Constant.PREF_NAME_PLAY_START_TIME, "0");

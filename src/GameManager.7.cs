@@ -111,6 +111,7 @@ public partial class GameManager : MonoBehaviour {
 				GameSceneSingleton.Instance.RequestBanner ();
 				GameSceneSingleton.Instance.RequestAdmobInit ();
 			}
+			GameSceneSingleton.Instance.BannerShow ();
 			GameSceneSingleton.Instance.setVideoSdkCallbackListener (this);
 			initDataLoad ();
 			BugFixUpdateParamV2 ();
@@ -146,6 +147,13 @@ public partial class GameManager : MonoBehaviour {
 		}
 		if (Input.GetKeyDown (KeyCode.Escape) && popupMode == 0 && !vrFlg) {
 			Popups (true, PopupMenu.CommonYesNoMenu, PopupArgType.TimeScaleStop, LocalizationManager.Get ("POPUP_QUIT_CONFIRM_MSG"), PopupCommonTypeArg.AndroidQuit);
+		}
+	}
+
+	// アプリを離れるときに保存する (タイトルはポイントを読み込んでいない)
+	void OnApplicationPause (bool pause) {
+		if (pause && selectedMenu == "2_Play") {
+			IntervalSave ();
 		}
 	}
 

@@ -54,17 +54,17 @@ public partial class GameManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// 次のページへ進めて保存し、そのページを表示する。12 以上で終了
+	/// 次のページへ進めて表示する。12 以上で終了し、そのページを保存する
 	/// </summary>
 	void TutorialEventCheck () {
 		if (tutorialSelectPageNum < 12) {
 			tutorialSelectPageNum++;
 		}
-		PlayerPrefs.SetInt (Constant.PREF_NAME_TUTORIAL_PAGE_NUM, tutorialSelectPageNum);
-		PlayerPrefs.Save ();
 		if (tutorialSelectPageNum < 12) {
 			TutorialPopup (true, 0);
 		} else {
+			PlayerPrefs.SetInt (Constant.PREF_NAME_TUTORIAL_PAGE_NUM, tutorialSelectPageNum);
+			PlayerPrefs.Save ();
 			TutorialPopup (false, 0);
 			Time.timeScale = 1f;
 			gameStatus = (int)Constant.GAME_STATUS.Play;

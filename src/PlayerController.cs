@@ -71,6 +71,7 @@ public class PlayerController : MonoBehaviour
     {
 		vec = new Vector2(gameObject.transform.position.x, gameObject.transform.position.y);
 		handArmController = GetComponentInChildren<HandArmController>();
+		handObj = GetComponentInChildren<HandController>().gameObject;
     }
 
 	// Update is called once per frame
@@ -82,6 +83,13 @@ public class PlayerController : MonoBehaviour
 		// Keyboard input adds force every frame; no cap is applied here.
 		GetComponent<Rigidbody2D>().AddForce(Vector2.right * xaxis * 30f);
 		GetComponent<Rigidbody2D>().AddForce(Vector2.up * yaxis * 50f);
+
+		//ボタンで左右移動と攻撃
+		if (pressBtnLeft || pressBtnRight) {
+			facingRight = pressBtnRight;
+			Move(facingRight ? Vector2.right : Vector2.left);
+		}
+		handObj.GetComponent<HandController>().attackTrigger = pressBtnAttack;
 
 		//タッチした位置へ移動
 		if (Input.GetMouseButton (0)) {

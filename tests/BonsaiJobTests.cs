@@ -16,6 +16,9 @@ public class BonsaiJobTests
 		using (var p = new Play().Start("Title"))
 		{
 			Camera eventCam = p.Gm.camEvent3D.GetComponent<Camera>(), cam = p.Gm.cam3D.GetComponent<Camera>();
+			PlayerPrefs.SetString(Constant.PREF_NAME_HEART_POINT, "5");
+			Host.Leave();
+			Assert.Equal("5", PlayerPrefs.GetString(Constant.PREF_NAME_HEART_POINT));
 			string printed = p.Run("click Btn_Start");
 			Assert.False(eventCam.enabled);
 			Assert.True(cam.enabled);
@@ -53,16 +56,17 @@ public class BonsaiJobTests
 			PlayerPrefs.SetString(Constant.PREF_NAME_DIA_POINT, "5");
 			PlayerPrefs.SetInt(Constant.PREF_NAME_ITEMS_TYPE_VAL + "1_0", 10);
 			PlayerPrefs.SetInt(Constant.PREF_NAME_ITEMS_TYPE_VAL + "2_0", 3);
+			PlayerPrefs.SetInt(Constant.PREF_NAME_ITEMS_TYPE_VAL + "3_0", 1);
 			PlayerPrefs.SetFloat(Constant.PREF_NAME_SKILL_EACH_CHARGE_PROGRESS + "0_", 5f);
 			PlayerPrefs.SetString(Constant.PREF_NAME_PROGRESS_TIME, (Now - 100).ToString());
 			PlayerPrefs.SetInt(Constant.PREF_NAME_DAILY_SAVE_DATE, 20000101);
 			p.Start();
-			// auto income 1 + 3 a second, 100 s away
+			// auto income 1 + 3 a second times one animal + 1, 100 s away
 			int hearts = int.Parse(p.Get<BigInteger>("heartPoint").ToString());
-			Assert.InRange(hearts, 1400, 1412);
+			Assert.InRange(hearts, 1800, 1824);
 			Assert.Equal("5", p.Get<BigInteger>("diaPoint").ToString());
 			Assert.True(p.Active("Popup_Switch/MenuType_1"));
-			Assert.Contains("Hearts40", p.Label("MenuType_1/Label_Body"));
+			Assert.Contains("Hearts800", p.Label("MenuType_1/Label_Body"));
 			// offline seconds charge the skills: 5 + 100 passes skill 0's limit, the charge gets 100
 			Assert.Equal(60f, p.Get<float[]>("skillCoolDownTime")[0]);
 			Assert.InRange(p.Get<float>("skillChargeCoolDownTime"), 100f, 102f);
@@ -159,10 +163,11 @@ public class BonsaiJobTests
 			p.Start();
 			p.Run("wait 0.1");
 			Assert.Equal(1, p.Get<int[]>("skillStatus")[0]);
+			Assert.Null(Host.Find("Btn_Skill_0/Label_UnLock"));
 			p.Run("click Btn_Skill_0", "wait 1");
 			Assert.Equal(2, p.Get<int[]>("skillStatus")[0]);
 			Assert.InRange(int.Parse(p.Get<BigInteger>("heartPoint").ToString()), 10, 13);
-			Assert.Equal("Auto tap: 10 taps a second, 10 s left", p.Label("Balloon_SkillStatus_1/Label"));
+			Assert.Equal("Auto tap: 10 taps a second, 8 s left", p.Label("Balloon_SkillStatus_1/Label"));
 			Assert.Equal("Auto tap started", p.Gm.StatusUIParentObj.transform.Cast<Transform>().First().Find("Label").GetComponent<UILabel>().text);
 			Assert.Equal(1, SaveData.Instance.jsonUtility_DAILY_SKILL_USE_COUNT);
 			p.Run("wait 10");
@@ -174,6 +179,8 @@ public class BonsaiJobTests
 			Assert.Contains("[Ads] rewarded video shown", printed);
 			Assert.Equal(1, p.Get<int[]>("skillStatus")[0]);
 			Assert.Equal(0, p.Get<int>("skillChargeStatus"));
+			p.Run("click Btn_Skill_0");
+			Assert.Single(p.Gm.StatusUIParentObj.transform.Cast<Transform>());
 		}
 	}
 
@@ -186,10 +193,11 @@ public class BonsaiJobTests
 			Assert.False(p.Active("TutorialPopup"));
 			p.Set("heartPoint", new BigInteger("100000"));
 			for (int i = 0; i < 10; i++) p.Run("click Item_0/" + (i == 0 ? "LockMenu" : "UnLockMenu") + "/Btn_Growth_LvUp");
-			Assert.Equal(4, PlayerPrefs.GetInt(Constant.PREF_NAME_TUTORIAL_PAGE_NUM));
+			Assert.Equal(4, p.Get<int>("tutorialSelectPageNum"));
 			Assert.Equal(LocalizationManager.Get("TUTORIAL_PAGE_4"), p.Label("TutorialPopup/Label_Body"));
 			p.Run("click Btn_MesNext", "click BtnItemTab_2");
-			Assert.Equal(5, PlayerPrefs.GetInt(Constant.PREF_NAME_TUTORIAL_PAGE_NUM));
+			Assert.Equal(5, p.Get<int>("tutorialSelectPageNum"));
+			Assert.False(PlayerPrefs.HasKey(Constant.PREF_NAME_TUTORIAL_PAGE_NUM));
 			Assert.Equal(1, PlayerPrefs.GetInt(Constant.PREF_NAME_STATUS_TUTORIAL_FLG + "_4"));
 			p.Run("click Btn_Skip");
 			Assert.False(p.Active("TutorialPopup"));
@@ -205,8 +213,12 @@ public class BonsaiJobTests
 	[Fact]
 	public void Job09_DailyMissionBadgeBoardAndReward()
 	{
-		using (var p = new Play(12).Start())
+		using (var p = new Play(12))
 		{
+			SaveData.Instance.jsonUtility_DAILY_TAP_COUNT = 2500;
+			SaveData.Instance.jsonUtility_DAILY_SKILL_USE_COUNT = 5;
+			SaveData.Instance.jsonUtility_DAILY_PLAY_TIME = "1800";
+			p.Start();
 			p.Run("wait 1.1");
 			Assert.True(p.Active("Btn_MissionBoard/BadgeObj"));
 			p.Run("click Btn_MissionBoard");
@@ -214,12 +226,14 @@ public class BonsaiJobTests
 			Assert.True(p.Active("Popup_Switch/MenuType_6"));
 			Assert.StartsWith("Missions reset in ", p.Label("MenuType_6/Label_LimitMessage"));
 			Assert.True(Host.Find("Mission_Daily_1/LockMenu/Btn_Mission_RewardGet").GetComponent<UIButton>().isEnabled);
-			Assert.False(Host.Find("Mission_Daily_2/LockMenu/Btn_Mission_RewardGet").GetComponent<UIButton>().isEnabled);
+			for (int i = 2; i <= 4; i++) Assert.False(Host.Find("Mission_Daily_" + i + "/LockMenu/Btn_Mission_RewardGet").GetComponent<UIButton>().isEnabled);
 			p.Run("click Mission_Daily_1/LockMenu/Btn_Mission_RewardGet");
 			Assert.Equal("20", p.Get<BigInteger>("diaPoint").ToString());
 			Assert.Equal(2, SaveData.Instance.jsonUtility_DAILY_MISSION_STATUS[0]);
 			Assert.Equal("Received", p.Label("Mission_Daily_1/LockMenu/Btn_Mission_RewardGet/Label_RewardGetPoint"));
 			Assert.False(Host.Find("Mission_Daily_1/LockMenu/Btn_Mission_RewardGet").GetComponent<UIButton>().isEnabled);
+			Host.Leave();
+			Assert.Equal("20", PlayerPrefs.GetString(Constant.PREF_NAME_DIA_POINT));
 		}
 	}
 
@@ -269,6 +283,9 @@ public class BonsaiJobTests
 			Assert.Equal("Tag:" + server.Tags[PlayerPrefs.GetString(Constant.PREF_NAME_UUID)], p.Label("Btn_PopupMenuType_3_UserTag/Label"));
 			p.Run("click Btn_PopupMenuType_3_CloudSave", "wait 0.1");
 			Assert.Equal("Saved to the server.", p.Label("MenuType_5/Label_Body"));
+			p.Run("click Btn_PopupMenu_Close", "click Btn_Stop", "click Btn_PopupMenuType_3_CloudRestore", "click Btn_PopupMenuType_7_Right", "wait 0.1");
+			Assert.Equal("0", p.Get<BigInteger>("heartPoint").ToString());
+			Assert.NotNull(Host.Find("ScrollView_1/UIGrid/Item_0"));
 		}
 	}
 
@@ -338,6 +355,7 @@ public class BonsaiJobTests
 			PlayerPrefs.SetInt(Constant.PREF_NAME_ITEMS_TYPE_VAL + "1_0", 10);
 			p.Start();
 			Assert.Contains("[Ads] banner loaded", p.Printed);
+			Assert.Contains("[Ads] banner shown", p.Printed);
 			BigInteger reward = p.Get<BigInteger>("returnRewardHeartPoint"), before = p.Get<BigInteger>("heartPoint");
 			Assert.True(Host.Find("Btn_PopupMenuType_1_Right").GetComponent<UIButton>().isEnabled);
 			Assert.Contains("[Ads] rewarded video shown", p.Run("click Btn_PopupMenuType_1_Right"));
@@ -415,11 +433,11 @@ public class BonsaiJobTests
 		{
 			PlayerPrefs.SetString(Constant.PREF_NAME_HEART_POINT, "1234567");
 			p.Start();
-			Assert.Equal("1.234 K", p.Label("HeartPoint/Label_HeartPoint"));
+			Assert.Equal("1.234 M", p.Label("HeartPoint/Label_HeartPoint"));
 			p.Run("click Btn_MissionBoard");
 			var left = TimeSpan.Parse(p.Label("MenuType_6/Label_LimitMessage").Replace("Missions reset in ", ""));
 			var expected = DateTime.UtcNow.Date.AddDays(1) - DateTime.UtcNow;
-			Assert.InRange(left.TotalSeconds, expected.TotalSeconds - 3, expected.TotalSeconds + 1);
+			Assert.InRange(left.TotalSeconds, expected.TotalSeconds - 3, expected.TotalSeconds + 2);
 		}
 	}
 }

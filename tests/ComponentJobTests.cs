@@ -86,6 +86,9 @@ public class ComponentJobTests
 		{
 			p.Run("wait 12.1");
 			var heart = GameObject.Find("PickUpHeart(Clone)");
+			// the view has turned a quarter: the heart straight ahead of it
+			GameObject.Find("Camera3dPivot").transform.rotation = Quaternion.Euler(0, 90, 0);
+			heart.transform.position = new Vector3(-10, 0, 0);
 			Vector3 at = heart.transform.position;
 			p.Run("tap 360 640");
 			var text = GameObject.Find("PlusText(Clone)").GetComponent<TextMesh>();
@@ -160,17 +163,19 @@ public class ComponentJobTests
 		{
 			var player = GameObject.Find("Player");
 			var pc = player.GetComponent<PlayerController>();
-			p.Run("press Btn_Left", "press Btn_Attack");
-			Assert.True(Field<bool>(pc, "pressBtnLeft") && Field<bool>(pc, "pressBtnAttack"));
-			p.Run("release Btn_Left");
-			Assert.False(Field<bool>(pc, "pressBtnLeft"));
+			p.Run("press Btn_Right", "wait 0.5", "release Btn_Right");
+			float right = player.transform.position.x;
+			Assert.True(right > 0.9f && pc.facingRight);
+			p.Run("press Btn_Left", "wait 0.2", "release Btn_Left");
+			Assert.True(player.transform.position.x < right && !pc.facingRight);
 			p.Run("tap 360 1280");
 			Assert.Equal(5f, GameObject.FindGameObjectWithTag("TouchTarget").transform.position.y, 3);
 			Assert.True(player.GetComponent<Rigidbody2D>().velocity.y > 0f);
 			SetField(player.GetComponentInChildren<HandArmController>(), "type", 4);
 			player.SendMessage("AttackAnimationEvent");
 			var bullet = GameObject.Find("Bullet(Clone)");
-			Assert.True(bullet.GetComponent<Rigidbody2D>().velocity.x > 0f);
+			// facing left after Btn_Left, so the shot goes left
+			Assert.True(bullet.GetComponent<Rigidbody2D>().velocity.x < 0f);
 			Assert.Contains("[Audio] play se_ricochets1", p.Printed);
 			player.transform.position = GameObject.Find("Enemy").transform.position;
 			player.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
@@ -189,12 +194,12 @@ public class ComponentJobTests
 		{
 			var hand = GameObject.Find("Hand").GetComponent<HandController>();
 			hand.type = 1;
-			hand.attackTrigger = true;
-			p.Run("wait 0.3");
+			p.Run("press Btn_Attack", "wait 0.3");
 			Assert.True(Field<bool>(hand, "isRun"));
 			p.Run("wait 0.3");
 			Assert.NotNull(GameObject.Find("Sword(Clone)"));
-			hand.attackTrigger = false;
+			p.Run("release Btn_Attack");
+			Assert.False(hand.attackTrigger);
 			p.Run("wait 0.6");
 			Assert.False(Field<bool>(hand, "isRun"));
 			Assert.Empty(hand.GetComponents<iTween>());

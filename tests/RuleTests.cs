@@ -49,9 +49,9 @@ public class RuleTests
 		using (var p = new Play(12).Start())
 		{
 			Assert.Equal("999", p.Call("IntUnitization", "999"));
-			Assert.Equal("1.234 ", p.Call("IntUnitization", "1234"));
-			Assert.Equal("1.234 K", p.Call("IntUnitization", "1234567"));
-			Assert.Equal("1.234 M", p.Call("IntUnitization", "1234567890"));
+			Assert.Equal("1.000 K", p.Call("IntUnitization", "1000"));
+			Assert.Equal("1.234 M", p.Call("IntUnitization", "1234567"));
+			Assert.Equal("98.765 T", p.Call("IntUnitization", "98765432109876"));
 		}
 	}
 
@@ -142,7 +142,7 @@ public class RuleTests
 			Assert.False(p.Active("ScrollView_3"));
 			p.Run("click BtnItemTab_2");
 			Assert.True(p.Active("ScrollView_2"));
-			Assert.Equal(5, PlayerPrefs.GetInt(Constant.PREF_NAME_TUTORIAL_PAGE_NUM));
+			Assert.Equal(5, p.Get<int>("tutorialSelectPageNum"));
 			p.Run("click Btn_MesNext", "click ScrollView_2/UIGrid/Item_1/LockMenu/Btn_Growth_LvUp");
 			Assert.False(p.Active("Popup_Switch"));
 			p.Run("click ScrollView_2/UIGrid/Item_0/LockMenu/Btn_Growth_LvUp");
@@ -173,7 +173,7 @@ public class RuleTests
 			Assert.Equal(saved, p.Get<BigInteger>("heartPoint").ToString());
 			PlayerPrefs.SetString(Constant.PREF_NAME_UUID, "nobody");
 			p.Run("click Btn_Stop", "click Btn_PopupMenuType_3_CloudRestore", "click Btn_PopupMenuType_7_Right", "wait 0.1");
-			Assert.Equal("The server could not be reached (404 Not Found).", p.Label("MenuType_5/Label_Body"));
+			Assert.Equal("The cloud data request failed (404 Not Found).", p.Label("MenuType_5/Label_Body"));
 		}
 	}
 

@@ -88,7 +88,10 @@ public static class Scenes
 		Add<UnityStandardAssets.ImageEffects.Bloom>(cam);
 		gm.cam3D = gm.camera3dObservationObj = cam;
 		gm.camEvent3D = Camera("EventCamera", new Vector3(0, 5, -40), false);
-		Camera("Main Camera2", new Vector3(0, 0, -28), false).tag = "Untagged";
+		var cam2 = Camera("Main Camera2", Vector3.zero, false);
+		cam2.tag = "Untagged";
+		cam2.transform.parent = pivot.transform;
+		cam2.transform.localPosition = new Vector3(0, 0, -28);
 		gm.googleVRObj = Obj("GoogleVR", null, null, false);
 
 		// the stage: the lid, the growing objects (type 400) and the bases (type 200) it levels up
@@ -149,7 +152,7 @@ public static class Scenes
 			var b = Button(gm.skillsMenuObj, "UIGridSkills/" + skill);
 			Add<UISprite>(Obj("Sprite_Meter", b));
 			Add<UISprite>(Obj("Background", b));
-			Label(b, skill == "Btn_Skill_Charge" ? "Label_IconFont" : "Label_UnLock", skill == "Btn_Skill_Charge" ? "" : "Lock");
+			if (skill != "Btn_Skill_0") Label(b, skill == "Btn_Skill_Charge" ? "Label_IconFont" : "Label_UnLock", skill == "Btn_Skill_Charge" ? "" : "Lock");
 		}
 		gm.skillStatusObj = Obj("SkillStatus", play);
 		for (int i = 1; i <= 3; i++) Label(gm.skillStatusObj, "Balloon_SkillStatus_" + i + "/Label");
