@@ -73,7 +73,7 @@ public class BonsaiGrowthLogic : MonoBehaviour
                             var localScale = growthObjs[growhCount].transform.localScale;
                             Vector3 targetScale;
                             Vector3 localTargetScale = new Vector3((localScale.x / currentObjScale.x) * beforeObjScale.x, (localScale.y / currentObjScale.y) * beforeObjScale.y, (localScale.z / currentObjScale.z) * beforeObjScale.z);
-                            transform.localScale = localTargetScale;
+                            growthObjs[growhCount].transform.localScale = localTargetScale;
                             targetScale = localTargetScale;
                             float angle = 290 * UnityEngine.Random.value;
                             var srcPosition = sunObj.transform.position;

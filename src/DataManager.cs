@@ -1,7 +1,11 @@
 using UnityEngine;
 using System;
 using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
+using System.Formats.Nrbf;
 
 public class DataManager : MonoBehaviour
 {
@@ -50,10 +54,34 @@ public class DataManager : MonoBehaviour
         // 該当データがなければすぐ終了
         if (!PlayerPrefs.HasKey(prefKey)) return default(T);
 
-        var binFormatter = new BinaryFormatter();
-        var retrieveString = PlayerPrefs.GetString(prefKey);
-        var memStream = new MemoryStream(Convert.FromBase64String(retrieveString));
-        var holyGrail = (T)binFormatter.Deserialize(memStream);
-        return holyGrail;
+        try
+        {
+            var retrieveString = PlayerPrefs.GetString(prefKey);
+            var memStream = new MemoryStream(Convert.FromBase64String(retrieveString));
+            var holyGrail = (T)Rebuild(NrbfDecoder.Decode(memStream), typeof(T));
+            return holyGrail;
+        }
+        catch (Exception)
+        {
+            return default(T);
+        }
+    }
+
+    // 保存データは読むだけで、組み立てるのは T とそのフィールドの型に限る
+    static object Rebuild(object value, Type type)
+    {
+        if (value is PrimitiveTypeRecord primitive) return primitive.Value;
+        if (value is ArrayRecord array) return array.GetArray(type);
+        if (value is ClassRecord record)
+        {
+            if (!record.TypeNameMatches(type)) throw new SerializationException(record.TypeName.FullName);
+            object obj = RuntimeHelpers.GetUninitializedObject(type);
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (record.HasMember(field.Name)) field.SetValue(obj, Rebuild(record.GetRawValue(field.Name), field.FieldType));
+            }
+            return obj;
+        }
+        return value;
     }
 }

@@ -14,6 +14,7 @@ public class DontShowScreenReset : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
+		if (player == null) return;
 		// Scrolls opposite to the player's horizontal velocity times speed. Vertical drift is the
 		// velocity divided by 20.
 		transform.localPosition += Vector3.left * (player.GetComponent<Rigidbody2D> ().velocity.x * speed) * Time.deltaTime;

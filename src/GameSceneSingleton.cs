@@ -122,7 +122,7 @@ public class GameSceneSingleton {
 		string interstitialId = Constant.SDK_ADMOB_INSTI_UNIT_ID;
 
 
-		if (is_close_interstitial)
+		if (interstitial != null)
 		{
 			interstitial.Destroy();	
 		}
@@ -145,6 +145,7 @@ public class GameSceneSingleton {
 		if (is_close_interstitial)
 		{
 			interstitial.Destroy();	
+			interstitial = null;
 		}
 		RequestInterstitial ();
 	}
@@ -176,6 +177,10 @@ public class GameSceneSingleton {
 					
 		rewardBasedVideo.LoadAd(request, adUnitId);
 
+		// 共有のインスタンスなので登録し直す (二重登録で報酬が重複しないように)
+		rewardBasedVideo.OnAdRewarded -= HandleRewardBasedVideoRewarded;
+		rewardBasedVideo.OnAdClosed -= HandleRewardBasedVideoRewardedClosed;
+		rewardBasedVideo.OnAdFailedToLoad -= HandleRewardBasedVideoRewardedFailed;
 		rewardBasedVideo.OnAdRewarded += HandleRewardBasedVideoRewarded;
 		rewardBasedVideo.OnAdClosed += HandleRewardBasedVideoRewardedClosed;
 		rewardBasedVideo.OnAdFailedToLoad += HandleRewardBasedVideoRewardedFailed;

@@ -39,10 +39,10 @@ public class HandController : MonoBehaviour
 		if (attackTrigger && !isRun) {
 			isRun = true;
 			switch (type) {
-			// Case 0 is a punch-style swing but spawns swordSlash, while case 4 spawns swingSlash.
+			// Cases 0 and 4 are punch-style swings that spawn swingSlash.
 			case 0:
 				//1.2f
-				Invoke ("swordSlash", 1.2f);
+				Invoke ("swingSlash", 1.2f);
                 // The first pair of tweens swings immediately; the delayed pair below carries the
                 // oncomplete that ends the attack.
                 iTween.RotateBy(this.gameObject, iTween.Hash("z", 0.5f, "time", 1, "easeType", iTween.EaseType.linear, "loopType", "pingPong"));

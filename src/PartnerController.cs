@@ -46,6 +46,8 @@ public class PartnerController : MonoBehaviour
 	// Update is called once per frame
 	private void Update()
 	{
+		// 敵に倒されたプレイヤーは追わない
+		if (player == null) return;
 		// The target keeps the partner's own y, so it walks level and never climbs toward the
 		// player.
 		transform.position = Vector2.MoveTowards(transform.position, new Vector2(player.transform.position.x, transform.position.y), moveSpeed * Time.deltaTime);

@@ -10,6 +10,7 @@ public class TargetCamera : MonoBehaviour {
 	}
 
 	void LateUpdate () {
+		if (player == null) return;
 
 		Vector3 vec = transform.position;
 		vec.x = player.transform.position.x + offset.x;

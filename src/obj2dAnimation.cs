@@ -58,12 +58,11 @@ public class obj2dAnimation : MonoBehaviour
 		}
 		//拡大縮小（上）
 		else if (type == 6) {
-			// Writing a Vector2 sets z scale to 0.
-			transform.localScale = new Vector2( initPosX, initPosY + Mathf.PingPong(Time.time * speed, duration ));		
+			transform.localScale = new Vector3( initPosX, initPosY + Mathf.PingPong(Time.time * speed, duration ), transform.localScale.z);		
 		}
 		//拡大縮小（横）
 		else if (type == 7) {
-			transform.localScale = new Vector2( initPosX + Mathf.PingPong(Time.time * speed, duration ), initPosY);
+			transform.localScale = new Vector3( initPosX + Mathf.PingPong(Time.time * speed, duration ), initPosY, transform.localScale.z);
 		}
 	}
 

@@ -25,7 +25,18 @@ public class ComponentJobTests
 			Assert.Equal(new List<float> { 0.5f }, back.leafGrowthBarometer);
 			Assert.Null(DataManager.Load<LSystemsModel>("missing"));
 			Assert.Equal(0, DataManager.Load<int>("missing"));
+			// another type's data under the key is not built, and Load gives default
+			Assert.True(DataManager.Save("model", new Probe()));
+			Assert.Null(DataManager.Load<LSystemsModel>("model"));
+			Assert.False(Probe.built);
 		}
+	}
+
+	[Serializable]
+	class Probe
+	{
+		public static bool built;
+		[System.Runtime.Serialization.OnDeserialized] void Built(System.Runtime.Serialization.StreamingContext context) { built = true; }
 	}
 
 	[Fact]
@@ -134,7 +145,7 @@ public class ComponentJobTests
 			Assert.True(anims[1].position.x > 0f && anims[5].position.x < 0f);
 			Assert.NotEqual(0f, anims[2].eulerAngles.z);
 			Assert.Equal(Vector3.zero, anims[3].position);
-			Assert.True(anims[6].localScale.y > 0f && anims[6].localScale.z == 0f);
+			Assert.True(anims[6].localScale.y > 0f && anims[6].localScale.z == 1f);
 			Assert.True(anims[7].localScale.x > 0f);
 		}
 	}
@@ -179,8 +190,6 @@ public class ComponentJobTests
 			Assert.Contains("[Audio] play se_ricochets1", p.Printed);
 			player.transform.position = GameObject.Find("Enemy").transform.position;
 			player.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
-			// the background and the camera still read the dead player, as in Unity
-			p.AllowExceptions = true;
 			string printed = p.Run("wait 0.1");
 			Assert.Contains("[Audio] play se_spirit_damage", printed);
 			Assert.Null(GameObject.Find("Player"));
@@ -205,6 +214,11 @@ public class ComponentJobTests
 			Assert.Empty(hand.GetComponents<iTween>());
 			Assert.Equal(Quaternion.Euler(0, 0, -35.61798f).ToString(), hand.transform.Find("HandArm").rotation.ToString());
 			p.Run("wait 1");
+			Assert.Null(GameObject.Find("Sword(Clone)"));
+			// the punch (type 0) lands its own hit
+			hand.type = 0;
+			p.Run("press Btn_Attack", "wait 1.3");
+			Assert.NotNull(GameObject.Find("Punch(Clone)"));
 			Assert.Null(GameObject.Find("Sword(Clone)"));
 		}
 	}
@@ -271,6 +285,12 @@ public class ComponentJobTests
 			GameSceneSingleton.Instance.InterstitialShow();
 			Assert.Contains("[Ads] banner shown", p.Printed);
 			Assert.Equal(2, p.Printed.Split('\n').Count(l => l.StartsWith("[Ads] interstitial shown")));
+			// the video reloaded after a view pays one reward a view
+			p.Set("returnRewardHeartPoint", (BigInteger)5);
+			var before = p.Get<BigInteger>("heartPoint");
+			GameSceneSingleton.Instance.RequestRewardBasedVideo();
+			GameSceneSingleton.Instance.pushAds();
+			Assert.Equal((before + 5).ToString(), p.Get<BigInteger>("heartPoint").ToString());
 		}
 	}
 }

@@ -39,18 +39,15 @@ public sealed class Play : IDisposable
 
 	public static void SetStatic(Type t, string name, object value) => t.GetField(name, Any).SetValue(null, value);
 
-	/// <summary>Scripts may fail (Unity logs it and goes on) only where a test allows it.</summary>
-	public bool AllowExceptions;
-
 	public Play Start(string scene = "MainBonsai") { Host.Start(scene); Assert.DoesNotContain("[Exception]", Printed); return this; }
 
-	/// <summary>Runs host commands; returns what was printed meanwhile.</summary>
+	/// <summary>Runs host commands; returns what was printed meanwhile. Scripts may not fail.</summary>
 	public string Run(params string[] commands)
 	{
 		int from = output.GetStringBuilder().Length;
 		foreach (var c in commands) Host.Command(c);
 		string printed = output.ToString().Substring(from);
-		if (!AllowExceptions) Assert.DoesNotContain("[Exception]", printed);
+		Assert.DoesNotContain("[Exception]", printed);
 		return printed;
 	}
 

@@ -130,15 +130,16 @@ namespace UnityEngine
 		internal bool keepOnLoad;
 		internal bool isAsset;
 		public string tag = "Untagged";
-		public Transform transform { get; }
+		readonly Transform ownTransform;
+		public Transform transform { get { if (destroyed) throw new MissingReferenceException(name + " is destroyed"); return ownTransform; } }
 		public GameObject gameObject { get { return this; } }
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
-			transform = new Transform { go = this };
-			components.Add(transform);
+			ownTransform = new Transform { go = this };
+			components.Add(ownTransform);
 			if (EngineLoop.loadingAsset) isAsset = true; else EngineLoop.objects.Add(this);
 		}
 

@@ -14,6 +14,7 @@ using System.Threading.Tasks;
 namespace UnityEngine
 {
 	public class PlayerPrefsException : Exception { public PlayerPrefsException(string message) : base(message) { } }
+	public class MissingReferenceException : Exception { public MissingReferenceException(string message) : base(message) { } }
 
 	/// <summary>Kept in PlayerPrefs.json in the data folder; Save writes it, the next start reads it.</summary>
 	public static class PlayerPrefs
