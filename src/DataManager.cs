@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -58,7 +59,7 @@ public class DataManager : MonoBehaviour
         {
             var retrieveString = PlayerPrefs.GetString(prefKey);
             var memStream = new MemoryStream(Convert.FromBase64String(retrieveString));
-            var holyGrail = (T)Rebuild(NrbfDecoder.Decode(memStream), typeof(T));
+            var holyGrail = (T)Rebuild(NrbfDecoder.Decode(memStream), typeof(T), new Dictionary<SerializationRecord, object>());
             return holyGrail;
         }
         catch (Exception)
@@ -67,21 +68,56 @@ public class DataManager : MonoBehaviour
         }
     }
 
-    // 保存データは読むだけで、組み立てるのは T とそのフィールドの型に限る
-    static object Rebuild(object value, Type type)
+    // 保存データは読むだけで、組み立てるのは T と、そのフィールドや T 自身の読み込みが求める型に限る
+    static object Rebuild(object value, Type type, Dictionary<SerializationRecord, object> built)
     {
         if (value is PrimitiveTypeRecord primitive) return primitive.Value;
-        if (value is ArrayRecord array) return array.GetArray(type);
-        if (value is ClassRecord record)
+        if (!(value is SerializationRecord record)) return value;
+        if (built.TryGetValue(record, out object done)) return done;
+        if (record is ArrayRecord array)
         {
-            if (!record.TypeNameMatches(type)) throw new SerializationException(record.TypeName.FullName);
-            object obj = RuntimeHelpers.GetUninitializedObject(type);
-            foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-            {
-                if (record.HasMember(field.Name)) field.SetValue(obj, Rebuild(record.GetRawValue(field.Name), field.FieldType));
-            }
-            return obj;
+            Array items = array.GetArray(type);
+            if (!(items is SerializationRecord[])) return built[record] = items;
+            Array made = Array.CreateInstance(type.GetElementType(), items.Length);
+            built[record] = made;
+            for (int i = 0; i < items.Length; i++) made.SetValue(Rebuild(items.GetValue(i), type.GetElementType(), built), i);
+            return made;
         }
-        return value;
+        var classRecord = (ClassRecord)record;
+        // インターフェースや抽象型のメンバーには、それを実装するデータの型を使う
+        if (type.IsAbstract && Type.GetType(record.TypeName.AssemblyQualifiedName) is Type named && type.IsAssignableFrom(named)) type = named;
+        if (!record.TypeNameMatches(type)) throw new SerializationException(record.TypeName.FullName);
+        if (typeof(ISerializable).IsAssignableFrom(type))
+        {
+            var info = new SerializationInfo(type, new RecordConverter(built));
+            foreach (string name in classRecord.MemberNames) info.AddValue(name, classRecord.GetRawValue(name));
+            object made = Activator.CreateInstance(type, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { info, new StreamingContext() }, null);
+            built[record] = made;
+            (made as IDeserializationCallback)?.OnDeserialization(null);
+            return made;
+        }
+        object obj = RuntimeHelpers.GetUninitializedObject(type);
+        built[record] = obj;
+        foreach (FieldInfo field in FormatterServices.GetSerializableMembers(type))
+        {
+            field.SetValue(obj, Rebuild(classRecord.GetRawValue(field.Name), field.FieldType, built));
+        }
+        return obj;
+    }
+
+    // ISerializable の型が読み込みで求めた型で、そのメンバーを組み立てる
+    class RecordConverter : FormatterConverter, IFormatterConverter
+    {
+        readonly Dictionary<SerializationRecord, object> built;
+
+        public RecordConverter(Dictionary<SerializationRecord, object> built)
+        {
+            this.built = built;
+        }
+
+        object IFormatterConverter.Convert(object value, Type type)
+        {
+            return value is SerializationRecord ? Rebuild(value, type, built) : Convert(value, type);
+        }
     }
 }

@@ -25,9 +25,15 @@ public class ComponentJobTests
 			Assert.Equal(new List<float> { 0.5f }, back.leafGrowthBarometer);
 			Assert.Null(DataManager.Load<LSystemsModel>("missing"));
 			Assert.Equal(0, DataManager.Load<int>("missing"));
+			// a type that writes itself through ISerializable comes back whole
+			var levels = new Dictionary<string, int> { { "tap", 3 }, { "auto", 7 } };
+			Assert.True(DataManager.Save("levels", levels));
+			Assert.Equal(levels, DataManager.Load<Dictionary<string, int>>("levels"));
 			// another type's data under the key is not built, and Load gives default
 			Assert.True(DataManager.Save("model", new Probe()));
 			Assert.Null(DataManager.Load<LSystemsModel>("model"));
+			Assert.True(DataManager.Save("levels", new Dictionary<string, Probe> { { "tap", new Probe() } }));
+			Assert.Null(DataManager.Load<Dictionary<string, int>>("levels"));
 			Assert.False(Probe.built);
 		}
 	}
