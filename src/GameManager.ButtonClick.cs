@@ -27,7 +27,7 @@ public partial class GameManager : MonoBehaviour
 				{
 					camEvent3D.GetComponent<Camera>().enabled = false;
 					cam3D.GetComponent<Camera>().enabled = true;
-					GameSceneSingleton.Instance.setGameStatus(0);
+					GameSceneSingleton.Instance.setGameStatus((int)Constant.GAME_STATUS.Play);
 					Application.LoadLevel("MainBonsai");
 				}
 			}
@@ -45,10 +45,10 @@ public partial class GameManager : MonoBehaviour
 					// named "<x>_0", e.g. "Item_0"; any other index returns.
 					if (UIButton.current.name.IndexOf("Btn_Growth_") != -1)
 					{
-						GameObject gameObject = UIButton.current.gameObject.transform.parent.parent.gameObject;
-						string[] array = gameObject.transform.name.Split('_');
-						int num = int.Parse(array[1]);
-						if (num != 0)
+						GameObject itemObj = UIButton.current.gameObject.transform.parent.parent.gameObject;
+						string[] itemNameParts = itemObj.transform.name.Split('_');
+						int itemNum = int.Parse(itemNameParts[1]);
+						if (itemNum != 0)
 						{
 							return;
 						}
@@ -70,8 +70,8 @@ public partial class GameManager : MonoBehaviour
 			// selectTab 3 (1 to 4). A name without a number there makes int.Parse throw.
 			if (UIButton.current.name.IndexOf("BtnItemTab_") != -1)
 			{
-				string[] array2 = UIButton.current.gameObject.transform.name.Split('_');
-				selectTab = int.Parse(array2[1]);
+				string[] tabNameParts = UIButton.current.gameObject.transform.name.Split('_');
+				selectTab = int.Parse(tabNameParts[1]);
 				// Each tutorial page only advances when the tab it asks for is opened: page 4
 				// wants tab 2, page 6 tab 4, page 8 tab 3, page 10 tab 1.
 				if (tutorialSelectPageNum == 4 && selectTab == 2)
@@ -96,28 +96,28 @@ public partial class GameManager : MonoBehaviour
 				{
 					if (i == selectTab)
 					{
-						if ((bool)ScrollViewTypeObjs[i - 1])
+						if (ScrollViewTypeObjs[i - 1])
 						{
 							ScrollViewTypeObjs[i - 1].SetActive(true);
-							GameObject gameObject2 = MenusObj.transform.Find("ParentBoardObj").gameObject;
+							GameObject parentBoardObj = MenusObj.transform.Find("ParentBoardObj").gameObject;
 							{
-								foreach (UITweener item in gameObject2.GetComponents<UITweener>())
+								foreach (UITweener tweener in parentBoardObj.GetComponents<UITweener>())
 								{
-									if (item.tweenGroup == 1)
+									if (tweener.tweenGroup == 1)
 									{
-										item.ResetToBeginning();
-										item.PlayForward();
+										tweener.ResetToBeginning();
+										tweener.PlayForward();
 									}
 								}
 							}
-							GameObject gameObject3 = tabsObj.transform.Find("BtnItemTab_" + i.ToString() + "/Background").gameObject;
+							GameObject tabBackgroundObj = tabsObj.transform.Find("BtnItemTab_" + i.ToString() + "/Background").gameObject;
 							{
-								foreach (UITweener item2 in gameObject3.GetComponents<UITweener>())
+								foreach (UITweener tweener in tabBackgroundObj.GetComponents<UITweener>())
 								{
-									if (item2.tweenGroup == 2)
+									if (tweener.tweenGroup == 2)
 									{
-										item2.ResetToBeginning();
-										item2.PlayForward();
+										tweener.ResetToBeginning();
+										tweener.PlayForward();
 									}
 								}
 							}
@@ -141,7 +141,7 @@ public partial class GameManager : MonoBehaviour
 							tabsObj.transform.Find("BtnItemTab_" + i + "/Background").gameObject.GetComponent<UISprite>().color = new Color(0.23f, 0.53f, 0.3f, 1f);
 						}
 					}
-					else if ((bool)ScrollViewTypeObjs[i - 1])
+					else if (ScrollViewTypeObjs[i - 1])
 					{
 						ScrollViewTypeObjs[i - 1].SetActive(false);
 						tabsObj.transform.Find("BtnItemTab_" + i + "/Background").gameObject.GetComponent<UISprite>().color = new Color(0.125f, 0.265f, 0.15f, 1f);
@@ -161,46 +161,46 @@ public partial class GameManager : MonoBehaviour
 			else if (UIButton.current.name.IndexOf("Btn_Growth_") != -1)
 			{
 				{
-					foreach (UITweener item3 in UIButton.current.GetComponents<UITweener>())
+					foreach (UITweener tweener in UIButton.current.GetComponents<UITweener>())
 					{
-						if (item3.tweenGroup == 10)
+						if (tweener.tweenGroup == 10)
 						{
-							item3.ResetToBeginning();
-							item3.PlayForward();
+							tweener.ResetToBeginning();
+							tweener.PlayForward();
 						}
 					}
 				}
 				// The item index is parsed from the grandparent's name, e.g. "Item_2" gives 2,
 				// with the current tab as the item type.
-				GameObject gameObject4 = UIButton.current.gameObject.transform.parent.parent.gameObject;
-				string[] array3 = gameObject4.transform.name.Split('_');
-				int num2 = selectTab;
-				int num3 = int.Parse(array3[1]);
+				GameObject itemObj = UIButton.current.gameObject.transform.parent.parent.gameObject;
+				string[] itemNameParts = itemObj.transform.name.Split('_');
+				int itemType = selectTab;
+				int itemNum = int.Parse(itemNameParts[1]);
 				if (UIButton.current.name.IndexOf("Btn_Growth_Jump10_") != -1)
 				{
 					// Each jump size is passed to UiItemUpdate twice, first with false and then
 					// with true; the last argument picks 0 for one level, 1 for the x10 button and
 					// 2 for the x100 button.
-					UiItemUpdate(gameObject4, num2, num3, 2, 1, false);
-					UiItemUpdate(gameObject4, num2, num3, 2, 1, true);
+					UiItemUpdate(itemObj, itemType, itemNum, 2, 1, false);
+					UiItemUpdate(itemObj, itemType, itemNum, 2, 1, true);
 				}
 				else if (UIButton.current.name.IndexOf("Btn_Growth_Jump100_") != -1)
 				{
-					UiItemUpdate(gameObject4, num2, num3, 2, 2, false);
-					UiItemUpdate(gameObject4, num2, num3, 2, 2, true);
+					UiItemUpdate(itemObj, itemType, itemNum, 2, 2, false);
+					UiItemUpdate(itemObj, itemType, itemNum, 2, 2, true);
 				}
 				else
 				{
 					// A single level-up increments renzokuLvUpCnt here and again below when the
 					// same item is tapped again, so a repeated single tap adds 2 per tap.
 					renzokuLvUpCnt++;
-					UiItemUpdate(gameObject4, num2, num3, 2, 0, false);
-					UiItemUpdate(gameObject4, num2, num3, 2, 0, true);
+					UiItemUpdate(itemObj, itemType, itemNum, 2, 0, false);
+					UiItemUpdate(itemObj, itemType, itemNum, 2, 0, true);
 				}
 				// Tapping a different item, or the same index on another tab, resets the
 				// consecutive count and refreshes the x10/x100 buttons. lastItemType and
 				// lastItemNum are stored afterwards so the next tap compares against this one.
-				if (lastItemNum != num3 || lastItemType != num2)
+				if (lastItemNum != itemNum || lastItemType != itemType)
 				{
 					renzokuLvUpCnt = 0;
 					itemCost10Cost100BtnUpdate();
@@ -209,8 +209,8 @@ public partial class GameManager : MonoBehaviour
 				{
 					renzokuLvUpCnt++;
 				}
-				lastItemType = num2;
-				lastItemNum = num3;
+				lastItemType = itemType;
+				lastItemNum = itemNum;
 			}
 			else if (UIButton.current.name.IndexOf("Btn_Skill_") != -1)
 			{
@@ -248,7 +248,7 @@ public partial class GameManager : MonoBehaviour
 			}
 			else if (UIButton.current.name.Equals("Btn_GoogleVRCardBoard"))
 			{
-				if ((bool)googleVRObj)
+				if (googleVRObj)
 				{
 					StartCoroutine(changeCardBoard(true));
 				}
@@ -463,8 +463,7 @@ public partial class GameManager : MonoBehaviour
 				{
 					if (PlayerPrefs.GetInt("BgmMute") == 0)
 					{
-						GameObject gameObject5 = UIButton.current.transform.Find("Label").gameObject;
-						gameObject5.GetComponent<UILabel>().text = "\uf204";
+						UIButton.current.transform.Find("Label").gameObject.GetComponent<UILabel>().text = "\uf204";
 						PlayerPrefs.SetInt("BgmMute", 1);
 						PlayerPrefs.Save();
 						Sound.StopBgm();
@@ -473,8 +472,7 @@ public partial class GameManager : MonoBehaviour
 					{
 						PlayerPrefs.SetInt("BgmMute", 0);
 						PlayerPrefs.Save();
-						GameObject gameObject6 = UIButton.current.transform.Find("Label").gameObject;
-						gameObject6.GetComponent<UILabel>().text = "\uf205";
+						UIButton.current.transform.Find("Label").gameObject.GetComponent<UILabel>().text = "\uf205";
 						Sound.PlayBgm("bgm_main", true);
 					}
 				}
@@ -484,15 +482,13 @@ public partial class GameManager : MonoBehaviour
 					{
 						PlayerPrefs.SetInt("SeMute", 1);
 						PlayerPrefs.Save();
-						GameObject gameObject7 = UIButton.current.transform.Find("Label").gameObject;
-						gameObject7.GetComponent<UILabel>().text = "\uf204";
+						UIButton.current.transform.Find("Label").gameObject.GetComponent<UILabel>().text = "\uf204";
 					}
 					else
 					{
 						PlayerPrefs.SetInt("SeMute", 0);
 						PlayerPrefs.Save();
-						GameObject gameObject8 = UIButton.current.transform.Find("Label").gameObject;
-						gameObject8.GetComponent<UILabel>().text = "\uf205";
+						UIButton.current.transform.Find("Label").gameObject.GetComponent<UILabel>().text = "\uf205";
 					}
 				}
 				else if (UIButton.current.name.Equals("Btn_PopupMenuType_3_EcoSwitch"))
@@ -501,16 +497,14 @@ public partial class GameManager : MonoBehaviour
 					{
 						PlayerPrefs.SetInt("EcoQuality", 1);
 						PlayerPrefs.Save();
-						GameObject gameObject9 = UIButton.current.transform.Find("Label").gameObject;
-						gameObject9.GetComponent<UILabel>().text = "\uf205";
+						UIButton.current.transform.Find("Label").gameObject.GetComponent<UILabel>().text = "\uf205";
 						EcoMode();
 					}
 					else
 					{
 						PlayerPrefs.SetInt("EcoQuality", 0);
 						PlayerPrefs.Save();
-						GameObject gameObject10 = UIButton.current.transform.Find("Label").gameObject;
-						gameObject10.GetComponent<UILabel>().text = "\uf204";
+						UIButton.current.transform.Find("Label").gameObject.GetComponent<UILabel>().text = "\uf204";
 						EcoMode();
 					}
 				}
@@ -541,22 +535,22 @@ public partial class GameManager : MonoBehaviour
 				{
 					// commonPopupArg decides what the shared yes/no popup means: 1 is cloud
 					// restore (No returns to settings), 2 is quitting the app.
-					if (commonPopupArg == 1)
+					if (commonPopupArg == (int)PopupCommonTypeArg.CloudRestore)
 					{
 						Popups(true, PopupMenu.SettingMenu, PopupArgType.TimeScaleStop, string.Empty, PopupCommonTypeArg.Default);
 					}
-					else if (commonPopupArg == 2)
+					else if (commonPopupArg == (int)PopupCommonTypeArg.AndroidQuit)
 					{
 						Popups(false, PopupMenu.Default, PopupArgType.TimeScaleStop, string.Empty, PopupCommonTypeArg.Default);
 					}
 				}
 				else if (UIButton.current.name == "Btn_PopupMenuType_7_Right")
 				{
-					if (commonPopupArg == 1)
+					if (commonPopupArg == (int)PopupCommonTypeArg.CloudRestore)
 					{
 						CloudRestore();
 					}
-					else if (commonPopupArg == 2)
+					else if (commonPopupArg == (int)PopupCommonTypeArg.AndroidQuit)
 					{
 						Application.Quit();
 					}
@@ -566,7 +560,7 @@ public partial class GameManager : MonoBehaviour
 			{
 				// Closing popup 8 shows an interstitial on every fourth close, once the counter
 				// goes above 3.
-				if (popupMode == 8)
+				if (popupMode == (int)PopupMenu.TotalDataBoardMenu)
 				{
 					InterstitialShowEventCnt++;
 					if (InterstitialShowEventCnt > 3)
@@ -597,26 +591,26 @@ public partial class GameManager : MonoBehaviour
 					Time.timeScale = 1f;
 					if (tutorialSelectPageNum == 3)
 					{
-						int integer = PlayerPrefs.GetInt(Constant.PREF_NAME_STATUS_TUTORIAL_FLG);
-						PlayerPrefs.SetInt(Constant.PREF_NAME_STATUS_TUTORIAL_FLG, ++integer);
+						int pageCloseCnt = PlayerPrefs.GetInt(Constant.PREF_NAME_STATUS_TUTORIAL_FLG);
+						PlayerPrefs.SetInt(Constant.PREF_NAME_STATUS_TUTORIAL_FLG, ++pageCloseCnt);
 						PlayerPrefs.Save();
 					}
 					else if (tutorialSelectPageNum == 4)
 					{
-						int integer2 = PlayerPrefs.GetInt(Constant.PREF_NAME_STATUS_TUTORIAL_FLG + "_4");
-						PlayerPrefs.SetInt(Constant.PREF_NAME_STATUS_TUTORIAL_FLG + "_4", ++integer2);
+						int pageCloseCnt = PlayerPrefs.GetInt(Constant.PREF_NAME_STATUS_TUTORIAL_FLG + "_4");
+						PlayerPrefs.SetInt(Constant.PREF_NAME_STATUS_TUTORIAL_FLG + "_4", ++pageCloseCnt);
 						PlayerPrefs.Save();
 					}
 					else if (tutorialSelectPageNum == 5)
 					{
-						int integer3 = PlayerPrefs.GetInt(Constant.PREF_NAME_STATUS_TUTORIAL_FLG + "_5");
-						PlayerPrefs.SetInt(Constant.PREF_NAME_STATUS_TUTORIAL_FLG + "_5", ++integer3);
+						int pageCloseCnt = PlayerPrefs.GetInt(Constant.PREF_NAME_STATUS_TUTORIAL_FLG + "_5");
+						PlayerPrefs.SetInt(Constant.PREF_NAME_STATUS_TUTORIAL_FLG + "_5", ++pageCloseCnt);
 						PlayerPrefs.Save();
 					}
 					else if (tutorialSelectPageNum == 6)
 					{
-						int integer4 = PlayerPrefs.GetInt(Constant.PREF_NAME_STATUS_TUTORIAL_FLG + "_6");
-						PlayerPrefs.SetInt(Constant.PREF_NAME_STATUS_TUTORIAL_FLG + "_6", ++integer4);
+						int pageCloseCnt = PlayerPrefs.GetInt(Constant.PREF_NAME_STATUS_TUTORIAL_FLG + "_6");
+						PlayerPrefs.SetInt(Constant.PREF_NAME_STATUS_TUTORIAL_FLG + "_6", ++pageCloseCnt);
 						PlayerPrefs.Save();
 					}
 				}
@@ -639,19 +633,19 @@ public partial class GameManager : MonoBehaviour
 			if (UIButton.current.name.Equals("Btn_Mission_RewardGet"))
 			{
 				{
-					foreach (UITweener item4 in UIButton.current.GetComponents<UITweener>())
+					foreach (UITweener tweener in UIButton.current.GetComponents<UITweener>())
 					{
-						if (item4.tweenGroup == 10)
+						if (tweener.tweenGroup == 10)
 						{
-							item4.ResetToBeginning();
-							item4.PlayForward();
+							tweener.ResetToBeginning();
+							tweener.PlayForward();
 						}
 					}
 				}
-				GameObject gameObject11 = UIButton.current.gameObject.transform.parent.parent.gameObject;
-				string[] array4 = gameObject11.transform.name.Split('_');
-				int num4 = int.Parse(array4[2]);
-				UiMissionUpdate(gameObject11, 0, num4, true);
+				GameObject missionObj = UIButton.current.gameObject.transform.parent.parent.gameObject;
+				string[] missionNameParts = missionObj.transform.name.Split('_');
+				int missionNum = int.Parse(missionNameParts[2]);
+				UiMissionUpdate(missionObj, 0, missionNum, true);
 			}
 		}
 		if (UIButton.current.name.Equals("popup_review"))
@@ -686,9 +680,9 @@ public partial class GameManager : MonoBehaviour
 			{
 				// Inverted so the meter empties as fever time runs out: 15 s used of 60 gives
 				// 0.75.
-				float fillAmount2 = 1f - skillFeverTime[i] / skillFeverTimeLimit[i];
+				float feverFillAmount = 1f - skillFeverTime[i] / skillFeverTimeLimit[i];
 				skillsMenuObj.transform.Find("UIGridSkills/Btn_Skill_" + i + "/Sprite_Meter").gameObject.GetComponent<UISprite>().color = Color.yellow;
-				skillsMenuObj.transform.Find("UIGridSkills/Btn_Skill_" + i + "/Sprite_Meter").gameObject.GetComponent<UISprite>().fillAmount = fillAmount2;
+				skillsMenuObj.transform.Find("UIGridSkills/Btn_Skill_" + i + "/Sprite_Meter").gameObject.GetComponent<UISprite>().fillAmount = feverFillAmount;
 				skillsMenuObj.transform.Find("UIGridSkills/Btn_Skill_" + i + "/Background").gameObject.GetComponent<UISprite>().color = Color.yellow;
 			}
 			else
@@ -699,8 +693,8 @@ public partial class GameManager : MonoBehaviour
 		}
 		if (skillChargeStatus == 0)
 		{
-			float fillAmount3 = skillChargeCoolDownTime / skillChargeCoolDownTimeLimit;
-			skillsMenuObj.transform.Find("UIGridSkills/Btn_Skill_Charge/Sprite_Meter").gameObject.GetComponent<UISprite>().fillAmount = fillAmount3;
+			float chargeFillAmount = skillChargeCoolDownTime / skillChargeCoolDownTimeLimit;
+			skillsMenuObj.transform.Find("UIGridSkills/Btn_Skill_Charge/Sprite_Meter").gameObject.GetComponent<UISprite>().fillAmount = chargeFillAmount;
 			skillsMenuObj.transform.Find("UIGridSkills/Btn_Skill_Charge/Label_IconFont").gameObject.GetComponent<UILabel>().color = Color.black;
 		}
 		else if (skillChargeStatus == 1)

@@ -103,11 +103,11 @@ public partial class GameManager : MonoBehaviour {
 		// Caps oversized values in SaveData, PlayerPrefs and the live fields together, so all
 		// three stay equal. It grants 3000 dia only when at least one value was capped. Once
 		// capped, nothing is over the limit, so a repeat call grants nothing.
-		bool flag = false;
+		bool cappedFlg = false;
 		// The heart count is kept as a decimal string. Over 40 characters, it is replaced by a
 		// fixed value and the UI is refreshed.
 		if (SaveData.Instance.jsonUtility_PREF_NAME_HEART_POINT.ToString().Length > 40) {
-			flag = true;
+			cappedFlg = true;
 			SaveData.Instance.jsonUtility_PREF_NAME_HEART_POINT = "1203000000000000000000000000000000000000";
 			PlayerPrefs.SetString (Constant.PREF_NAME_HEART_POINT, SaveData.Instance.jsonUtility_PREF_NAME_HEART_POINT);
 			heartPoint = new BigInteger(SaveData.Instance.jsonUtility_PREF_NAME_HEART_POINT, 10);
@@ -120,7 +120,7 @@ public partial class GameManager : MonoBehaviour {
 				// entries. Type 4 is never capped.
 				for (int j = 0; j < 1; j++) {
 					if (SaveData.Instance.jsonUtility_PREF_NAME_ITEMS_TYPE_VAL_type1 [j] > 1400) {
-						flag = true;
+						cappedFlg = true;
 						SaveData.Instance.jsonUtility_PREF_NAME_ITEMS_TYPE_VAL_type1 [j] = 1400;
 						PlayerPrefs.SetInt(Constant.PREF_NAME_ITEMS_TYPE_VAL + i.ToString() + "_" + j.ToString(), SaveData.Instance.jsonUtility_PREF_NAME_ITEMS_TYPE_VAL_type1 [j]);
 						tapItemLv [j] = 1400;
@@ -129,7 +129,7 @@ public partial class GameManager : MonoBehaviour {
 			} else if (i == 2) {
 				for (int j = 0; j < 25; j++) {
 					if (SaveData.Instance.jsonUtility_PREF_NAME_ITEMS_TYPE_VAL_type2 [j] > 1300) {
-						flag = true;
+						cappedFlg = true;
 						SaveData.Instance.jsonUtility_PREF_NAME_ITEMS_TYPE_VAL_type2 [j] = 1300;
 						PlayerPrefs.SetInt(Constant.PREF_NAME_ITEMS_TYPE_VAL + i.ToString() + "_" + j.ToString(), SaveData.Instance.jsonUtility_PREF_NAME_ITEMS_TYPE_VAL_type2 [j]);
 						autoItemLv [j] = 1300;
@@ -138,7 +138,7 @@ public partial class GameManager : MonoBehaviour {
 			} else if (i == 3) {
 				for (int j = 0; j < 25; j++) {
 					if (SaveData.Instance.jsonUtility_PREF_NAME_ITEMS_TYPE_VAL_type3 [j] > 1300) {
-						flag = true;
+						cappedFlg = true;
 						SaveData.Instance.jsonUtility_PREF_NAME_ITEMS_TYPE_VAL_type3 [j] = 1300;
 						PlayerPrefs.SetInt(Constant.PREF_NAME_ITEMS_TYPE_VAL + i.ToString() + "_" + j.ToString(), SaveData.Instance.jsonUtility_PREF_NAME_ITEMS_TYPE_VAL_type3 [j]);
 						pickupItemLv [j] = 1300;
@@ -149,7 +149,7 @@ public partial class GameManager : MonoBehaviour {
 
 		// Runs even when nothing changed.
 		PlayerPrefs.Save ();
-		if (flag) {
+		if (cappedFlg) {
 			diaPoint += 3000;
 			UiDiaPointUpdate ();
 			// The popup leaves time scale running, so play continues behind it.

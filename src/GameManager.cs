@@ -184,17 +184,16 @@ public partial class GameManager : MonoBehaviour
                     // Each objectId below has its own curve: a start value, a step per level, a
                     // level cap, and a fixed value past the cap. Type 0 tweens to the value with
                     // an effect; type 1 sets it directly.
-                    int num = itemNum;
-                    if (num == targetObj.GetComponent<TouchObjParam>().objectId)
+                    if (itemNum == targetObj.GetComponent<TouchObjParam>().objectId)
                     {
                         if (targetObj.GetComponent<TouchObjParam>().objectId == 0)
                         {
                             // Uniform scale grows 0.01 per level up to level 40. Example: level 40
                             // gives 0.5 + 0.40 = 0.9, the same as the cap.
                             float toScale = 0.5f;
-                            if (autoItemLv[num] <= 40)
+                            if (autoItemLv[itemNum] <= 40)
                             {
-                                toScale = 0.5f + autoItemLv[num] * 0.01f;
+                                toScale = 0.5f + autoItemLv[itemNum] * 0.01f;
                             }
                             else
                             {
@@ -216,9 +215,9 @@ public partial class GameManager : MonoBehaviour
 
                             // Only y is scaled here. Example: level 19 gives 0.5 + 0.475 = 0.975,
                             // and from level 20 the value is 1.0.
-                            if (autoItemLv[num] <= 19)
+                            if (autoItemLv[itemNum] <= 19)
                             {
-                                toScale = 0.5f + autoItemLv[num] * 0.025f;
+                                toScale = 0.5f + autoItemLv[itemNum] * 0.025f;
                             }
                             else
                             {
@@ -239,9 +238,9 @@ public partial class GameManager : MonoBehaviour
                             // The object rises 0.1 per level in local y. Example: level 19 gives
                             // -11.37 + 1.9 = -9.47, equal to the cap.
                             float toPosY = -11.37f;
-                            if (autoItemLv[num] <= 19)
+                            if (autoItemLv[itemNum] <= 19)
                             {
-                                toPosY = -11.37f + autoItemLv[num] * 0.1f;
+                                toPosY = -11.37f + autoItemLv[itemNum] * 0.1f;
                             }
                             else
                             {
@@ -262,9 +261,9 @@ public partial class GameManager : MonoBehaviour
                             // The object rises 0.05 per level. Example: level 40 gives -8.08 + 2.0
                             // = -6.08, equal to the cap.
                             float toPosY = -8.08f;
-                            if (autoItemLv[num] <= 40)
+                            if (autoItemLv[itemNum] <= 40)
                             {
-                                toPosY = -8.08f + autoItemLv[num] * 0.05f;
+                                toPosY = -8.08f + autoItemLv[itemNum] * 0.05f;
                             }
                             else
                             {
@@ -284,14 +283,14 @@ public partial class GameManager : MonoBehaviour
                         {
                             // This one and the ones below are left untouched at level 0, so the
                             // prefab's own scale or position stays.
-                            if (autoItemLv[num] > 0)
+                            if (autoItemLv[itemNum] > 0)
                             {
                                 float toScale = 0.1f;
-                                if (autoItemLv[num] <= 40)
+                                if (autoItemLv[itemNum] <= 40)
                                 {
                                     // Only x is scaled. Example: level 40 gives 0.1 + 0.8 = 0.9,
                                     // equal to the cap.
-                                    toScale = 0.1f + autoItemLv[num] * 0.02f;
+                                    toScale = 0.1f + autoItemLv[itemNum] * 0.02f;
                                 }
                                 else
                                 {
@@ -310,14 +309,14 @@ public partial class GameManager : MonoBehaviour
                         }
                         else if (targetObj.GetComponent<TouchObjParam>().objectId == 5)
                         {
-                            if (autoItemLv[num] > 0)
+                            if (autoItemLv[itemNum] > 0)
                             {
                                 float toScale = 0.1f;
-                                if (autoItemLv[num] <= 50)
+                                if (autoItemLv[itemNum] <= 50)
                                 {
                                     // Example: level 50 gives 0.1 + 2.8 = 2.9, which matches the
                                     // cap of 2.8999999 to float precision.
-                                    toScale = 0.1f + autoItemLv[num] * 0.056f;
+                                    toScale = 0.1f + autoItemLv[itemNum] * 0.056f;
                                 }
                                 else
                                 {
@@ -336,14 +335,14 @@ public partial class GameManager : MonoBehaviour
                         }
                         else if (targetObj.GetComponent<TouchObjParam>().objectId == 6)
                         {
-                            if (autoItemLv[num] > 0)
+                            if (autoItemLv[itemNum] > 0)
                             {
                                 float toScale = 1.0f;
-                                if (autoItemLv[num] <= 100)
+                                if (autoItemLv[itemNum] <= 100)
                                 {
                                     // Only y is scaled. Example: level 100 gives 0.1 + 0.9 = 1.0,
                                     // equal to the cap.
-                                    toScale = 0.1f + autoItemLv[num] * 0.009f;
+                                    toScale = 0.1f + autoItemLv[itemNum] * 0.009f;
                                 }
                                 else
                                 {
@@ -362,14 +361,14 @@ public partial class GameManager : MonoBehaviour
                         }
                         else if (targetObj.GetComponent<TouchObjParam>().objectId == 7)
                         {
-                            if (autoItemLv[num] > 0)
+                            if (autoItemLv[itemNum] > 0)
                             {
                                 float toScale = 1.0f;
-                                if (autoItemLv[num] <= 100)
+                                if (autoItemLv[itemNum] <= 100)
                                 {
                                     // This uses the same curve as objectId 6: 0.009 per level,
                                     // reaching 1.0 at level 100.
-                                    toScale = 0.1f + autoItemLv[num] * 0.009f;
+                                    toScale = 0.1f + autoItemLv[itemNum] * 0.009f;
                                 }
                                 else
                                 {
@@ -390,14 +389,14 @@ public partial class GameManager : MonoBehaviour
                         {
                             // Several objects can carry objectId 8. Only the one with this exact
                             // name is raised.
-                            if (autoItemLv[num] > 0 && targetObj.name == "Item_Obj_Auto_Base_Yama")
+                            if (autoItemLv[itemNum] > 0 && targetObj.name == "Item_Obj_Auto_Base_Yama")
                             {
                                 float toPosY = 1.487427f;
-                                if (autoItemLv[num] <= 200)
+                                if (autoItemLv[itemNum] <= 200)
                                 {
                                     // Example: level 200 gives 1.487427 + 5.56 = 7.047427, equal
                                     // to the cap.
-                                    toPosY = 1.487427f + (autoItemLv[num] * 0.0278f);
+                                    toPosY = 1.487427f + (autoItemLv[itemNum] * 0.0278f);
                                 }
                                 else
                                 {
@@ -416,14 +415,14 @@ public partial class GameManager : MonoBehaviour
                         }
                         else if (targetObj.GetComponent<TouchObjParam>().objectId == 9)
                         {
-                            if (autoItemLv[num] > 0)
+                            if (autoItemLv[itemNum] > 0)
                             {
                                 float toScale = 0.1f;
-                                if (autoItemLv[num] <= 50)
+                                if (autoItemLv[itemNum] <= 50)
                                 {
                                     // Only z is scaled. Example: level 50 gives 0.1 + 0.9 = 1.0,
                                     // equal to the cap.
-                                    toScale = 0.1f + autoItemLv[num] * 0.018f;
+                                    toScale = 0.1f + autoItemLv[itemNum] * 0.018f;
                                 }
                                 else
                                 {
@@ -444,14 +443,14 @@ public partial class GameManager : MonoBehaviour
                         {
                             // This object belongs to the fourth island and is moved only while
                             // that island is active.
-                            if (autoItemLv[num] > 0 && fourthIslandStageObj.active)
+                            if (autoItemLv[itemNum] > 0 && fourthIslandStageObj.active)
                             {
                                 float toPosY = -60.16f;
-                                if (autoItemLv[num] <= 100)
+                                if (autoItemLv[itemNum] <= 100)
                                 {
                                     // Example: level 100 gives -60.16 + 35.88 = -24.28, equal to
                                     // the cap.
-                                    toPosY = -60.16f + (autoItemLv[num] * 0.3588f);
+                                    toPosY = -60.16f + (autoItemLv[itemNum] * 0.3588f);
                                 }
                                 else
                                 {
@@ -472,13 +471,13 @@ public partial class GameManager : MonoBehaviour
                         {
                             // This object is also on the fourth island, so it is scaled only while
                             // that island is active.
-                            if (autoItemLv[num] > 0 && fourthIslandStageObj.active)
+                            if (autoItemLv[itemNum] > 0 && fourthIslandStageObj.active)
                             {
                                 float toScale = 0.5f;
-                                if (autoItemLv[num] <= 100)
+                                if (autoItemLv[itemNum] <= 100)
                                 {
                                     // Example: level 100 gives 0.5 + 1.5 = 2.0, equal to the cap.
-                                    toScale = 0.5f + autoItemLv[num] * 0.015f;
+                                    toScale = 0.5f + autoItemLv[itemNum] * 0.015f;
                                 }
                                 else
                                 {
@@ -497,13 +496,13 @@ public partial class GameManager : MonoBehaviour
                         }
                         else if (targetObj.GetComponent<TouchObjParam>().objectId == 12)
                         {
-                            if (autoItemLv[num] > 0)
+                            if (autoItemLv[itemNum] > 0)
                             {
                                 float toScale = 1.3f;
-                                if (autoItemLv[num] <= 200)
+                                if (autoItemLv[itemNum] <= 200)
                                 {
                                     // Example: level 200 gives 1.3 + 4.7 = 6.0, equal to the cap.
-                                    toScale = 1.3f + autoItemLv[num] * 0.0235f;
+                                    toScale = 1.3f + autoItemLv[itemNum] * 0.0235f;
                                 }
                                 else
                                 {
@@ -522,13 +521,13 @@ public partial class GameManager : MonoBehaviour
                         }
                         else if (targetObj.GetComponent<TouchObjParam>().objectId == 13)
                         {
-                            if (autoItemLv[num] > 0)
+                            if (autoItemLv[itemNum] > 0)
                             {
                                 float toScale = 2.0f;
-                                if (autoItemLv[num] <= 500)
+                                if (autoItemLv[itemNum] <= 500)
                                 {
                                     // Example: level 500 gives 2.0 + 8.0 = 10.0, equal to the cap.
-                                    toScale = 2.0f + autoItemLv[num] * 0.016f;
+                                    toScale = 2.0f + autoItemLv[itemNum] * 0.016f;
                                 }
                                 else
                                 {
@@ -547,14 +546,14 @@ public partial class GameManager : MonoBehaviour
                         }
                         else if (targetObj.GetComponent<TouchObjParam>().objectId == 14)
                         {
-                            if (autoItemLv[num] > 0)
+                            if (autoItemLv[itemNum] > 0)
                             {
                                 float toScale = 0.85f;
-                                if (autoItemLv[num] <= 5)
+                                if (autoItemLv[itemNum] <= 5)
                                 {
                                     // This curve is steep and short. Example: level 5 gives 0.85 +
                                     // 2.15 = 3.0, equal to the cap.
-                                    toScale = 0.85f + autoItemLv[num] * 0.43f;
+                                    toScale = 0.85f + autoItemLv[itemNum] * 0.43f;
                                 }
                                 else
                                 {
